@@ -1,0 +1,163 @@
+// Each stage's own layout, read from its GM_StN: the letter of its views, its gimmicks in the
+// room's views (bg N), its zoom views (view) and item views (item, named after the item's
+// sprite), what sits inside an object (in), sprite names, array lengths and clips.
+// A gimmick token is NAME with marks: >VIEW opens that view, - collider off, _ sprite hidden,
+// ~ object inactive, . no collider, ! door (its clip ends with DoorAnimeEnd).
+// The GM_StN's fields are filled from the names: a field and a gimmick of the same name are one
+// object, and array element i is NAME+i.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using static Build;
+
+public static class Stages
+{
+	public class Layout
+	{
+		public char Letter;
+		public string[] Lines;
+	}
+
+	static readonly Dictionary<string, string> data = new Dictionary<string, string>
+	{
+		["st1"] = @"F
+bg 0: Door!- DoorClear- Statue>StatueUp Shell>ShellUp Item0
+view StatueUp: Barnacle Pearl-_ Face
+view ShellUp: Item1 ShellObj.",
+	};
+
+	public static bool Has(string scene) { return data.ContainsKey(scene); }
+
+	public static Layout Get(string scene)
+	{
+		string[] lines = data[scene].Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
+		return new Layout { Letter = lines[0][0], Lines = lines.Skip(1).ToArray() };
+	}
+
+	// Slots of a 5 by 8 grid on the screen, one for each object of a view.
+	static Vector3 Slot(int n)
+	{
+		return new Vector3(-2.4f + 1.2f * (n % 5), 4f - 1.1f * (n / 5), 0f);
+	}
+
+	public static void Fill(Layout layout, GM_Base gm, GameObject stage, GameObject gimmic, GameObject item)
+	{
+		Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
+		Dictionary<GameObject, int> slots = new Dictionary<GameObject, int>();
+		List<(GimmicEventBase, string)> ups = new List<(GimmicEventBase, string)>();
+		Dictionary<string, string> sprites = new Dictionary<string, string>();
+		Dictionary<string, int> lengths = new Dictionary<string, int>();
+		GameObject bg0 = ((Transform)stage.transform.Cast<Transform>().First()).gameObject;
+
+		GameObject Root(GameObject go)
+		{
+			while (go.transform.parent != null && !slots.ContainsKey(go)) go = go.transform.parent.gameObject;
+			return go;
+		}
+
+		GameObject Place(string name, GameObject parent)
+		{
+			GameObject root = Root(parent);
+			if (!slots.ContainsKey(root)) slots[root] = 0;
+			GameObject go = Obj(name, parent);
+			Vector3 at = root.transform.position + Slot(slots[root]++);
+			go.transform.position = new Vector3(at.x, at.y, parent.transform.position.z - 0.01f);
+			if (!named.ContainsKey(name)) named[name] = go;
+			return go;
+		}
+
+		void Gimmicks(GameObject parent, string tokens)
+		{
+			foreach (string token in tokens.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+			{
+				int end = 0;
+				while (end < token.Length && (char.IsLetterOrDigit(token[end]) || token[end] == '_')) end++;
+				string name = token.Substring(0, end), marks = token.Substring(end);
+				GameObject go = Place(name, parent);
+				go.AddComponent<SpriteRenderer>().enabled = !marks.Contains('_');
+				if (!marks.Contains('.'))
+				{
+					Box(go, !marks.Contains('-'));
+					GimmicEventBase e = go.AddComponent<GimmicEventBase>();
+					int up = marks.IndexOf('>');
+					if (up >= 0) ups.Add((e, new string(marks.Substring(up + 1).TakeWhile(c => char.IsLetterOrDigit(c) || c == '_').ToArray())));
+				}
+				if (marks.Contains('!'))
+				{
+					Animation door = go.AddComponent<Animation>();
+					door.endEvents.Add("DoorAnimeEnd");
+					go.AddComponent<DoorClear>();
+				}
+				if (marks.Contains('~')) go.SetActive(false);
+			}
+		}
+
+		foreach (string line in layout.Lines)
+		{
+			string head = line.Split(':')[0];
+			string[] w = head.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			string rest = line.Contains(':') ? line.Substring(line.IndexOf(':') + 1) : string.Empty;
+			switch (w[0])
+			{
+				case "bg": Gimmicks(stage.transform.Cast<Transform>().ElementAt(int.Parse(w[1])).gameObject, rest); break;
+				case "view":
+				case "item":
+					GameObject view = Obj(w[1], w[0] == "view" ? gimmic : item, 0f, 0f, 0f, null, false);
+					slots[view] = 0;
+					named[w[1]] = view;
+					Gimmicks(view, rest);
+					break;
+				case "in": Gimmicks(named[w[1]], rest); break;
+				case "sprite": sprites[w[1]] = string.Join(" ", w.Skip(2)); break;
+				case "len": lengths[w[1]] = int.Parse(w[2]); break;
+				case "anim":
+					Animation clip = named[w[1]].GetComponent<Animation>() ?? named[w[1]].AddComponent<Animation>();
+					clip.length = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);
+					clip.endEvents.AddRange(w.Skip(3));
+					break;
+			}
+		}
+		foreach ((GimmicEventBase e, string view) in ups) Set(e, "UpObj", named[view]);
+
+		// The stage's inspector fields, filled from the names.
+		GameObject Named(string name)
+		{
+			return named.TryGetValue(name, out GameObject go) ? go : Place(name, bg0);
+		}
+		object Value(Type type, GameObject go)
+		{
+			if (type == typeof(GameObject)) return go;
+			if (type == typeof(Transform)) return go.transform;
+			Type make = type == typeof(Collider2D) ? typeof(BoxCollider2D) : type;
+			return go.GetComponent(type) ?? go.AddComponent(make);
+		}
+		for (Type t = gm.GetType(); t != typeof(GM_Base); t = t.BaseType)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+				Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+				if (!typeof(UnityEngine.Object).IsAssignableFrom(type)) continue;
+				if (type == typeof(Sprite))
+				{
+					string[] names = sprites.TryGetValue(f.Name, out string s) ? s.Split(' ') : new[] { f.Name };
+					if (f.FieldType.IsArray && !sprites.ContainsKey(f.Name)) names = Enumerable.Range(0, lengths[f.Name]).Select(i => f.Name + i).ToArray();
+					f.SetValue(gm, f.FieldType.IsArray ? names.Select(n => new Sprite(n)).ToArray() : new Sprite(names[0]));
+					continue;
+				}
+				if (!f.FieldType.IsArray)
+				{
+					f.SetValue(gm, Value(type, Named(f.Name)));
+					continue;
+				}
+				int n = lengths.TryGetValue(f.Name, out int len) ? len : 0;
+				while (!lengths.ContainsKey(f.Name) && named.ContainsKey(f.Name + n)) n++;
+				Array array = Array.CreateInstance(type, n);
+				for (int i = 0; i < n; i++) array.SetValue(Value(type, Named(f.Name + i)), i);
+				f.SetValue(gm, array);
+			}
+		}
+	}
+}
