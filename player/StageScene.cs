@@ -120,6 +120,7 @@ public static class StageScene
 		Box(menuBtn.gameObject, true, 0.4f, 0.4f);
 		player.Button("Menu", menuBtn.gameObject, ui.MenuDisp);
 		Set(info, "MenuBtn", menuBtn);
+		Set(Obj("MenuBtnPos").AddComponent<BtnPos>(), "Btn", menuBtn.gameObject);
 		List<BoxCollider2D> menuButtons = new List<BoxCollider2D>();
 		(string, Action)[] menuActs =
 		{

@@ -2,7 +2,8 @@
 // room's views (bg N), its zoom views (view) and item views (item, named after the item's
 // sprite), what sits inside an object (in), sprite names, array lengths and clips.
 // A gimmick token is NAME with marks: >VIEW opens that view, - collider off, _ sprite hidden,
-// ~ object inactive, . no collider, ! door (its clip ends with DoorAnimeEnd).
+// ~ object inactive, . no collider, ! door (its clip ends with DoorAnimeEnd), * grows when
+// pressed (ButtonTweenScale), ^ swaps to its pressed sprite (BtnChange).
 // The GM_StN's fields are filled from the names: a field and a gimmick of the same name are one
 // object, and array element i is NAME+i.
 using System;
@@ -23,7 +24,7 @@ public static class Stages
 	static readonly Dictionary<string, string> data = new Dictionary<string, string>
 	{
 		["st1"] = @"F
-bg 0: Door!- DoorClear- Statue>StatueUp Shell>ShellUp Item0
+bg 0: Door!- DoorClear- Statue>StatueUp^ Shell>ShellUp* Item0
 view StatueUp: Barnacle Pearl-_ Face
 view ShellUp: Item1 ShellObj.",
 	};
@@ -89,6 +90,13 @@ view ShellUp: Item1 ShellObj.",
 					Animation door = go.AddComponent<Animation>();
 					door.endEvents.Add("DoorAnimeEnd");
 					go.AddComponent<DoorClear>();
+				}
+				if (marks.Contains('*')) go.AddComponent<ButtonTweenScale>();
+				if (marks.Contains('^'))
+				{
+					BtnChange change = go.AddComponent<BtnChange>();
+					Set(change, "down", new Sprite(name + "_down"));
+					Set(change, "up", new Sprite(name + "_up"));
 				}
 				if (marks.Contains('~')) go.SetActive(false);
 			}
