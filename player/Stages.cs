@@ -1,6 +1,7 @@
 // Each stage's own layout, read from its GM_StN: the letter of its views, its gimmicks in the
 // room's views (bg N), its zoom views (view) and item views (item, named after the item's
-// sprite), what sits inside an object (in), sprite names, array lengths and clips.
+// sprite), what sits inside an object (in), sprite names, array lengths, clips, and fields that
+// name another object (alias FIELD OBJECT).
 // A gimmick token is NAME with marks: >VIEW opens that view, - collider off, _ sprite hidden,
 // ~ object inactive, . no collider, ! door (its clip ends with DoorAnimeEnd), * grows when
 // pressed (ButtonTweenScale), ^ swaps to its pressed sprite (BtnChange).
@@ -27,6 +28,23 @@ public static class Stages
 bg 0: Door!- DoorClear- Statue>StatueUp^ Shell>ShellUp* Item0
 view StatueUp: Barnacle Pearl-_ Face
 view ShellUp: Item1 ShellObj.",
+		["st2"] = @"U
+bg 1: Door!- DoorClear- DoorTenkey>TenkeyView st2Hint
+bg 0: GoBtn1 st2Box>BoxView
+view BoxView: BoxUp0. BoxUp1.~
+in BoxUp0: Box0
+in BoxUp1: Item0
+view TenkeyView: Hint Plate.~ Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._",
+		["st3"] = @"F
+bg 2: Door!- DoorClear- Hand_L Hand_R
+bg 1: GoBtn2 Sekihi>SekihiView
+bg 0: GoBtn1 Kanoke>KanokeView
+view KanokeView: KanokeObj0. KanokeObj1.~ Clock0.~ Clock1.~
+in KanokeObj0: Kanoke0
+in KanokeObj1: Item0
+view SekihiView: raver RaverGomi
+alias HandObj0 Hand_L
+alias HandObj1 Hand_R",
 	};
 
 	public static bool Has(string scene) { return data.ContainsKey(scene); }
@@ -51,6 +69,7 @@ view ShellUp: Item1 ShellObj.",
 		Dictionary<string, string> sprites = new Dictionary<string, string>();
 		Dictionary<string, int> lengths = new Dictionary<string, int>();
 		GameObject bg0 = ((Transform)stage.transform.Cast<Transform>().First()).gameObject;
+		foreach (Transform bg in stage.transform) slots[bg.gameObject] = 0;
 
 		GameObject Root(GameObject go)
 		{
@@ -120,6 +139,7 @@ view ShellUp: Item1 ShellObj.",
 				case "in": Gimmicks(named[w[1]], rest); break;
 				case "sprite": sprites[w[1]] = string.Join(" ", w.Skip(2)); break;
 				case "len": lengths[w[1]] = int.Parse(w[2]); break;
+				case "alias": named[w[1]] = named[w[2]]; break;
 				case "anim":
 					Animation clip = named[w[1]].GetComponent<Animation>() ?? named[w[1]].AddComponent<Animation>();
 					clip.length = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);

@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+// Each stage played from its start to its clear, as a player types it.
+public class StagePlayTests
+{
+	static void Cleared(Player p, string stage)
+	{
+		Assert.True(Play.Obj("Rectangle").activeSelf);
+		Assert.Equal(int.Parse(stage.Substring(2)), PlayerPrefs.GetInt("ClearStage"));
+	}
+
+	[Fact]
+	public void Stage2()
+	{
+		Player p = Play.Scene("st2");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "tap st2Box", "tap Box0", "tap Item0", "click TextClose",
+			"tap GoBtn1", "wait 1.2", "click ItemBox0", "tap DoorTenkey", "tap Hint");
+		Assert.True(Play.Obj("Plate").activeSelf);
+		Assert.Empty(Play.Items);
+		p.Run("tap Btn0", "tap Btn1", "tap Btn2");
+		Assert.Null(Play.Obj("Text"));
+		p.Run("tap Btn2", "tap Btn4", "click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st2");
+	}
+
+	[Fact]
+	public void Stage3LeverHoldsOnlyOnceTheClogIsGone()
+	{
+		Player p = Play.Scene("st3");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap Kanoke", "tap Kanoke0", "tap Kanoke0",
+			"tap Kanoke0", "tap Item0", "click TextClose", "tap GoBtn1", "wait 1.2", "tap Sekihi", "press raver", "drag 0 -2");
+		st3_Raver raver = Play.Get<st3_Raver>("raver");
+		Assert.True(raver.BtnOn);
+		Assert.Equal(-0.85f, raver.transform.localPosition.y);
+		p.Run("release", "wait 0.5");
+		Assert.True(raver.back);
+		Assert.True(raver.transform.localPosition.y > -0.85f);
+		Assert.False(Play.Get<Collider2D>("Door").enabled);
+		p.Run("click ItemBox0", "tap RaverGomi", "click TextClose", "tap Sekihi", "press raver", "drag 0 -2", "release", "wait 0.5");
+		Assert.False(raver.back);
+		Assert.Equal(-0.85f, raver.transform.localPosition.y);
+		p.Run("click UpClose", "tap GoBtn2", "wait 1.2", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st3");
+	}
+}
