@@ -45,6 +45,21 @@ in KanokeObj1: Item0
 view SekihiView: raver RaverGomi
 alias HandObj0 Hand_L
 alias HandObj1 Hand_R",
+		["st20"] = @"E
+bg 4: Stairs>StairsUp GoBtn2
+bg 2: GoBtn4 Iseki>IsekiUp Coffin>CoffinUp Box>BoxUp
+view StairsUp: Stairs0>TenkeyUp Stairs1- StairsOpen._ InputSpritre.
+view TenkeyUp: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Btn9 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
+view IsekiUp: Form
+view BoxUp: BoxUpObj0. BoxUpObj1.~
+in BoxUpObj0: Box0
+in BoxUpObj1: Item1
+view CoffinUp: CoffinUpObj0. CoffinUpObj1.~ CoffinUpObj2.~ Item0-_
+in CoffinUpObj0: Coffin0
+in CoffinUpObj1: Coffin1
+len FormObj 3
+alias StairsUpObj0 Stairs0
+alias StairsUpObj1 Stairs1",
 	};
 
 	public static bool Has(string scene) { return data.ContainsKey(scene); }

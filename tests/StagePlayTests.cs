@@ -43,4 +43,33 @@ public class StagePlayTests
 		p.Run("click UpClose", "tap GoBtn2", "wait 1.2", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
 		Cleared(p, "st3");
 	}
+
+	[Fact]
+	public void Stage20KeypadClosesBackToTheStairs()
+	{
+		Player p = Play.Scene("st20");
+		p.Run("wait 2.2", "tap Stairs", "tap Stairs0", "tap Btn4", "tap Btn5", "tap Btn6");
+		Assert.Null(Play.Obj("Text"));
+		p.Run("tap Btn6", "tap Btn7", "wait 0.6");
+		Assert.NotNull(Play.Obj("StairsUp"));
+		Assert.Null(Play.Obj("TenkeyUp"));
+		Assert.Equal("StairsUp", GM_Base.Instance.GimmicName);
+		p.Run("wait 1.1", "tap Stairs1", "wait 2");
+		Cleared(p, "st20");
+	}
+
+	[Fact]
+	public void Stage20HeldButtonStopsTheBubbles()
+	{
+		Player p = Play.Scene("st20");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "tap Iseki");
+		ParticleSystem[] bubbles = { Play.Get<ParticleSystem>("FormObj0"), Play.Get<ParticleSystem>("FormObj1"), Play.Get<ParticleSystem>("FormObj2") };
+		Assert.True(bubbles[2].isPlaying);
+		p.Run("press Form");
+		Assert.True(Play.Get<st20_form>("Form").BtnOn);
+		Assert.All(bubbles, b => Assert.False(b.isPlaying));
+		p.Run("release");
+		Assert.False(Play.Get<st20_form>("Form").BtnOn);
+		Assert.True(bubbles[0].isPlaying && bubbles[1].isPlaying);
+	}
 }
