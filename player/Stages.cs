@@ -45,6 +45,21 @@ in KanokeObj1: Item0
 view SekihiView: raver RaverGomi
 alias HandObj0 Hand_L
 alias HandObj1 Hand_R",
+		["st4"] = @"F
+bg 4: Door! DoorClear- Box>BoxUp GoBtn1
+bg 1: Item0 GoBtn4
+bg 0: GoBtn2
+view BoxUp: BoxUp0 BoxUp1~
+item item_st4_sieve_s: Sand0. Sand1.~ Item1-
+alias BoxUpObj0 BoxUp0
+alias BoxUpObj1 BoxUp1",
+		["st7"] = @"U
+bg 1: Door DoorClear- DummyDoor Swicth RaverBase Stone._ RaverChain0._ RaverChain1._ GimmicRaver.
+bg 0: GoBtn1 Box>BoxUp Item0
+view BoxUp: BoxUp0 BoxUpObj1.~
+in BoxUpObj1: Item1 Item2
+alias BoxUpObj0 BoxUp0
+len SwicthSprite 2",
 		["st20"] = @"E
 bg 4: Stairs>StairsUp GoBtn2
 bg 2: GoBtn4 Iseki>IsekiUp Coffin>CoffinUp Box>BoxUp

@@ -72,4 +72,19 @@ public class StagePlayTests
 		Assert.False(Play.Get<st20_form>("Form").BtnOn);
 		Assert.True(bubbles[0].isPlaying && bubbles[1].isPlaying);
 	}
+
+	[Fact]
+	public void Stage4SieveShakenForTheKey()
+	{
+		Player p = Play.Scene("st4");
+		p.Run("wait 2.2", "tap Door");
+		Assert.Equal("開かない・・", Play.ToolB.Text.text);
+		p.Run("click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap Item0", "click TextClose", "tap GoBtn4",
+			"wait 1.2", "tap Box", "tap BoxUp0", "click ItemBox0", "tap BoxUp1", "click TextClose", "click ItemBox0", "click ItemBox0");
+		for (int i = 0; i < 4; i++) p.Run("tilt 1 0 0", "tilt -1 0 0");
+		p.Run("wait 0.6");
+		Assert.False(Play.Get<Collider2D>("Item1").enabled);
+		p.Run("tilt 1 0 0", "wait 0.6", "tap Item1", "click TextClose", "click ItemBox0", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st4");
+	}
 }
