@@ -53,6 +53,17 @@ view BoxUp: BoxUp0 BoxUp1~
 item item_st4_sieve_s: Sand0. Sand1.~ Item1-
 alias BoxUpObj0 BoxUp0
 alias BoxUpObj1 BoxUp1",
+		["st5"] = @"F
+bg 5: Stairs->StairsUp Mawaru_R Mawaru_L
+bg 4: Item0 GoBtn5
+bg 2: Box>BoxUp GoBtn4
+bg 0: GoBtn1 GoBtn2
+view StairsUp: Stairs0 Stairs1- Knife._. StairsOpen._.
+view BoxUp: BoxUpObj0. BoxUpObj1.~
+in BoxUpObj0: Box0
+in BoxUpObj1: Item1
+alias StairsUp0 Stairs0
+alias StairsUp1 Stairs1",
 		["st7"] = @"U
 bg 1: Door DoorClear- DummyDoor Swicth RaverBase Stone._ RaverChain0._ RaverChain1._ GimmicRaver.
 bg 0: GoBtn1 Box>BoxUp Item0

@@ -87,4 +87,17 @@ public class StagePlayTests
 		p.Run("tilt 1 0 0", "wait 0.6", "tap Item1", "click TextClose", "click ItemBox0", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
 		Cleared(p, "st4");
 	}
+
+	[Fact]
+	public void Stage5StairsOpenOnceBothStatuesTurn()
+	{
+		Player p = Play.Scene("st5");
+		p.Run("wait 2.2", "tap Mawaru_R", "wait 1.1", "tap Stairs");
+		Assert.Null(Play.Obj("StairsUp"));
+		p.Run("tap Mawaru_L", "wait 1.1", "click Bottom", "wait 1.2", "tap Item0", "click TextClose", "tap GoBtn5", "wait 1.2",
+			"tap Stairs", "tap Stairs0");
+		Assert.False(Play.Get<SpriteRenderer>("Knife").enabled);
+		p.Run("click ItemBox0", "tap Stairs", "tap Stairs0", "wait 1.1", "tap Stairs1", "wait 2");
+		Cleared(p, "st5");
+	}
 }
