@@ -176,4 +176,33 @@ public class StageTests
 		Assert.Null(Play.Obj("HintCollider"));
 		Assert.Null(Play.Obj("HintPanel"));
 	}
+
+	[Fact]
+	public void MovingSwapsViewsSignsAndRadarAndClosesWhatIsOpen()
+	{
+		Player p = Play.Scene("st20");
+		p.Run("wait 2.2", "click Right");
+		Assert.True(Play.Obj("Fead") == null && Play.Obj("FeadCollider") != null);
+		p.Run("click Left", "wait 1.2");
+		Assert.Equal(5, Play.ToolB.StageState);
+		Assert.NotNull(Play.Obj("RadarE5"));
+		Assert.Null(Play.Obj("RadarE4"));
+		Assert.Equal("place_no_3", Play.Get<UI2DSprite>("Place1").sprite2D.name);
+		Assert.Equal("place_alphabet_1", Play.Get<UI2DSprite>("Place2").sprite2D.name);
+		Assert.NotNull(Play.Obj("LeftBtn"));
+		Assert.Null(Play.Obj("BottomBtn"));
+		p.Run("click Left", "wait 1.2", "click Bottom", "wait 1.2");
+		Assert.Equal(2, Play.ToolB.StageState);
+		Assert.Equal(new Vector3(0f, 0f, 0f), Play.Obj("BG2").transform.position);
+		p.Run("tap Iseki");
+		NGUIManager.Instance.TextDisp(6);
+		p.Run("tap GoBtn4");
+		Assert.NotNull(Play.Obj("IsekiUp"));
+		NGUIManager.Instance.StageArrow("GoBtn4");
+		p.Run("wait 1.2");
+		Assert.Equal(4, Play.ToolB.StageState);
+		Assert.Null(Play.Obj("IsekiUp"));
+		Assert.Null(Play.Obj("Text"));
+		Assert.Equal(string.Empty, GM_Base.Instance.GimmicName);
+	}
 }
