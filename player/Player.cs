@@ -104,7 +104,7 @@ public class Player
 	{
 		GameObject go = Find(name);
 		Vector3? s = go == null ? null : ScreenPoint(go);
-		if (s == null) { Console.WriteLine("no " + name + " on the screen" + (go == null ? " null" : go.transform.position.ToString())); return; }
+		if (s == null) { Console.WriteLine("no " + name + " on the screen"); return; }
 		pointer = s.Value;
 		Input.SetPointer(pointer, true);
 		Host.Frame();
