@@ -64,6 +64,15 @@ in BoxUpObj0: Box0
 in BoxUpObj1: Item1
 alias StairsUp0 Stairs0
 alias StairsUp1 Stairs1",
+		["st6"] = @"F
+bg 0: Door!- DoorClear- DummyDoor Ido>IdoUp Clock>ClockUp Box>BoxUp Spear SpearObj0. SpearObj1.~
+view IdoUp: Shell ShellUp0 ShellUp1~
+view ClockUp: NeedleBtn0 NeedleBtn1 NeedleBtn2 Needle0. Needle1. Needle2.
+view BoxUp: BoxUpObj0. BoxUpObj1.~
+in BoxUpObj0: Box0
+in BoxUpObj1: Item0
+alias ShellUpObj0 ShellUp0
+alias ShellUpObj1 ShellUp1",
 		["st7"] = @"U
 bg 1: Door DoorClear- DummyDoor Swicth RaverBase Stone._ RaverChain0._ RaverChain1._ GimmicRaver.
 bg 0: GoBtn1 Box>BoxUp Item0

@@ -100,4 +100,20 @@ public class StagePlayTests
 		p.Run("click ItemBox0", "tap Stairs", "tap Stairs0", "wait 1.1", "tap Stairs1", "wait 2");
 		Cleared(p, "st5");
 	}
+
+	[Fact]
+	public void Stage6ClockNeedlesOpenTheDoor()
+	{
+		Player p = Play.Scene("st6");
+		p.Run("wait 2.2", "tap Box", "tap Box0", "tap Item0", "click TextClose", "tap Ido", "tap ShellUp0");
+		Assert.Null(Play.Obj("ShellUp1"));
+		p.Run("click UpClose", "click ItemBox0", "tap Ido", "tap ShellUp0", "click TextClose", "tap Ido", "tap ShellUp1", "click TextClose", "tap Clock");
+		for (int i = 0; i < 6; i++) p.Run("tap NeedleBtn0");
+		for (int i = 0; i < 7; i++) p.Run("tap NeedleBtn1");
+		Assert.False(Play.Get<Collider2D>("Door").enabled);
+		p.Run("tap NeedleBtn1", "wait 1.7");
+		Assert.True(Play.Get<Collider2D>("Door").enabled);
+		p.Run("tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st6");
+	}
 }
