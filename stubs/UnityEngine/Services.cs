@@ -88,8 +88,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool Verbose;
-		public static void Log(object message) { if (Verbose) Console.WriteLine(message); }
-		public static void LogWarning(object message) { if (Verbose) Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void LogWarning(object message) { Console.WriteLine(message); }
 	}
 }
