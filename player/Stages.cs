@@ -1,7 +1,7 @@
 // Each stage's own layout, read from its GM_StN: the letter of its views, its gimmicks in the
 // room's views (bg N), its zoom views (view) and item views (item, named after the item's
 // sprite), what sits inside an object (in), sprite names, array lengths, clips, and fields that
-// name another object (alias FIELD OBJECT).
+// name another object (alias FIELD OBJECT), and the game's own script on an object (add OBJECT TYPE).
 // A gimmick token is NAME with marks: >VIEW opens that view, - collider off, _ sprite hidden,
 // ~ object inactive, . no collider, ! door (its clip ends with DoorAnimeEnd), * grows when
 // pressed (ButtonTweenScale), ^ swaps to its pressed sprite (BtnChange).
@@ -80,6 +80,50 @@ view BoxUp: BoxUp0 BoxUpObj1.~
 in BoxUpObj1: Item1 Item2
 alias BoxUpObj0 BoxUp0
 len SwicthSprite 2",
+		["st8"] = @"U
+bg 2: Door!- DoorClear- DummyDoor DoorTenkey>TenkeyView
+bg 1: GoBtn2 Sekihi
+bg 0: GoBtn1 Item0
+view TenkeyView: Face. Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Hint Hint0- Hint1- Hint2- ColorGem0._ ColorGem1._
+item item_st8_sand_s: SandItem. Item1-
+alias HintObj0 Hint0
+alias HintObj1 Hint1
+alias HintObj2 Hint2
+alias HintObj3 Hint",
+		["st9"] = @"U
+bg 3: Door! DoorClear- Hint>HintView Face. Mask.~
+bg 2: GoBtn3
+bg 1: GoBtn2 Item0
+bg 0: GoBtn1 Ball._ Hole0. Hole1._
+view HintView: Star Himo0-_ Himo1-_ Himo2-_",
+		["st10"] = @"U
+bg 4: Door! DoorClear- Sekihi>SekihiUp Face. DummyBtn0. DummyBtn1. DummyBtn2. DummyBtn3.
+bg 3: Coffin0 Coffin1->CoffinUp Hint->HintUp
+bg 2: GoBtn3
+bg 1: GoBtn2
+bg 0: GoBtn1 GoBtn4
+view SekihiUp: Btn0 Btn1 Btn2 Btn3
+view CoffinUp: Kanoke0 Kanoke1.~
+in Kanoke1: Item0
+view HintUp: HintUpObj
+alias HintObj Hint
+anim Coffin0 0.5 CoffinMoveEnd
+add Coffin0 st10_Coffin
+add HintUpObj st10_Sand",
+		["st11"] = @"U
+bg 5: Door! DoorClear- DoorTenkey>TenkeyUp Face. LightV0. LightV1. LightH0. LightH1.
+bg 4: GoBtn5 Zoo_R
+bg 3: HandMirror_
+bg 2: GoBtn3
+bg 1: GoBtn2 Box>BoxView
+bg 0: GoBtn1 GoBtn4
+view BoxView: BoxObj0. BoxObj1.~
+in BoxObj0: Box0
+in BoxObj1: Item0
+view TenkeyUp: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2
+item item_st11_mirror_s: MirrorUpObj0. MirrorUpObj1.~
+in MirrorUpObj0: Mirror0
+len TenkeyBtnSprite 10",
 		["st20"] = @"E
 bg 4: Stairs>StairsUp GoBtn2
 bg 2: GoBtn4 Iseki>IsekiUp Coffin>CoffinUp Box>BoxUp
@@ -144,6 +188,7 @@ alias StairsUpObj1 Stairs1",
 			{
 				int end = 0;
 				while (end < token.Length && (char.IsLetterOrDigit(token[end]) || token[end] == '_')) end++;
+				while (token[end - 1] == '_') end--;
 				string name = token.Substring(0, end), marks = token.Substring(end);
 				GameObject go = Place(name, parent);
 				go.AddComponent<SpriteRenderer>().enabled = !marks.Contains('_');
@@ -190,6 +235,7 @@ alias StairsUpObj1 Stairs1",
 				case "sprite": sprites[w[1]] = string.Join(" ", w.Skip(2)); break;
 				case "len": lengths[w[1]] = int.Parse(w[2]); break;
 				case "alias": named[w[1]] = named[w[2]]; break;
+				case "add": named[w[1]].AddComponent(typeof(GM_Base).Assembly.GetType(w[2])); break;
 				case "anim":
 					Animation clip = named[w[1]].GetComponent<Animation>() ?? named[w[1]].AddComponent<Animation>();
 					clip.length = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);

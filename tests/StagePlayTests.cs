@@ -116,4 +116,67 @@ public class StagePlayTests
 		p.Run("tap Door", "wait 1.1", "tap DoorClear", "wait 1");
 		Cleared(p, "st6");
 	}
+
+	[Fact]
+	public void Stage8SandShakenForTheGemAndThreeButtonsLit()
+	{
+		Player p = Play.Scene("st8");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap Item0", "click TextClose", "tilt 0 1 0", "wait 0.6", "click ItemBox0", "click ItemBox0");
+		Assert.False(Play.Get<Collider2D>("Item1").enabled);
+		p.Run("tilt 0 1 0", "wait 0.6", "click TextClose", "click ItemBox0", "tap Item1", "click TextClose",
+			"click ItemBox0", "tap GoBtn1", "wait 1.2", "tap GoBtn2", "wait 1.2", "tap DoorTenkey", "tap Hint", "wait 1.1");
+		Assert.True(Play.Get<Collider2D>("Hint0").enabled);
+		Assert.Empty(Play.Items);
+		p.Run("click TextClose", "tap DoorTenkey", "tap Btn0", "tap Btn1", "tap Btn4");
+		Assert.False(Play.Get<Collider2D>("Door").enabled);
+		p.Run("tap Btn4", "tap Btn5", "click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st8");
+	}
+
+	[Fact]
+	public void Stage9CordsPulledInOrderRollTheBall()
+	{
+		Player p = Play.Scene("st9");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap Item0", "click TextClose", "tap GoBtn2", "wait 1.2",
+			"tap GoBtn3", "wait 1.2", "click ItemBox0", "tap Hint", "tap Star", "wait 0.6");
+		for (int i = 0; i < 5; i++) p.Run("tap Himo0", "wait 0.5");
+		Assert.Equal(32, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "tap Hint");
+		foreach (string himo in new[] { "Himo2", "Himo1", "Himo0", "Himo0", "Himo2" }) p.Run("tap " + himo, "wait 0.5");
+		p.Run("wait 7", "click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st9");
+	}
+
+	[Fact]
+	public void Stage10LidSlidesAfterThreeTapsAndTheDialsOpen()
+	{
+		Player p = Play.Scene("st10");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "tap GoBtn1", "wait 1.2", "tap GoBtn2", "wait 1.2", "tap GoBtn3", "wait 1.2",
+			"tap Coffin0", "wait 0.6", "tap Coffin0", "wait 0.6");
+		Assert.False(Play.Get<Collider2D>("Hint").enabled);
+		p.Run("tap Coffin0", "wait 1", "tap Hint", "press HintUpObj", "drag 1.5 0", "release", "wait 1.2");
+		Assert.Equal("石碑の砂をはらった", Play.ToolB.Text.text);
+		p.Run("click TextClose", "tap Coffin1", "tap Kanoke0", "tap Item0", "click TextClose");
+		Assert.Equal("get", PlayerPrefs.GetString("Collection2"));
+		p.Run("click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap GoBtn4", "wait 1.2", "tap Sekihi");
+		foreach (string btn in new[] { "Btn1", "Btn2", "Btn2", "Btn2", "Btn3", "Btn3" }) p.Run("tap " + btn);
+		p.Run("click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st10");
+	}
+
+	[Fact]
+	public void Stage11CodeBeforeTheMirrorWaitsForIt()
+	{
+		Player p = Play.Scene("st11");
+		p.Run("wait 2.2", "tap DoorTenkey");
+		foreach (string btn in new[] { "TenkeyBtn1", "TenkeyBtn1", "TenkeyBtn1", "TenkeyBtn1", "TenkeyBtn1", "TenkeyBtn2", "TenkeyBtn2", "TenkeyBtn2" }) p.Run("tap " + btn);
+		p.Run("wait 2.2", "click TextClose", "tap Door");
+		Assert.Equal("開かない・・", Play.ToolB.Text.text);
+		p.Run("click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap GoBtn1", "wait 1.2", "tap Box", "tap Box0",
+			"tap Item0", "click TextClose", "click ItemBox0", "tap GoBtn2", "wait 1.2", "tap GoBtn3", "wait 1.2", "tap HandMirror", "wait 1.6");
+		Assert.False(Play.Get<Collider2D>("HandMirror").enabled);
+		p.Run("click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap GoBtn4", "wait 1.2",
+			"tap GoBtn5", "wait 1.2", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st11");
+	}
 }
