@@ -27,6 +27,7 @@ public static class StageScene
 		GameObject go = Obj(name + "Btn", parent, x, y);
 		go.transform.position = new Vector3(x, y, parent == null ? ToolZ : parent.transform.position.z);
 		Box(go, on, 0.4f, 0.4f);
+		go.AddComponent<UISprite>();
 		player.Button(name, go, act);
 		return go;
 	}
@@ -93,7 +94,7 @@ public static class StageScene
 		toolB.UpItemCloseBtn.SetActive(false);
 		toolB.TextCloseBtn.SetActive(false);
 		toolB.Text = Widget<UILabel>("Text", tb, 0f, -4f, 0f, false);
-		Sprite[] placeNo = Art("place_no_", 7);
+		Sprite[] placeNo = Art("place_no_", 8);
 		UI2DSprite[] place = { Widget<UI2DSprite>("Place0", tb, -2f, 4.6f, 0f), Widget<UI2DSprite>("Place1", tb, -1.6f, 4.6f, 0f), Widget<UI2DSprite>("Place2", tb, -1.2f, 4.6f, 0f) };
 		place[1].sprite2D = placeNo[1];
 		place[2].enabled = false;

@@ -124,6 +124,68 @@ view TenkeyUp: TenkeyBtn0 TenkeyBtn1 TenkeyBtn2
 item item_st11_mirror_s: MirrorUpObj0. MirrorUpObj1.~
 in MirrorUpObj0: Mirror0
 len TenkeyBtnSprite 10",
+		["st12"] = @"U
+bg 6: Stairs>StairsView Mawaru_R Mawaru_L MawaruHint~ Zoo_L._
+bg 5: GoBtn6 Panel0
+bg 4: GoBtn5 Panel1
+bg 3: Box>BoxView
+bg 2: GoBtn3 Panel2
+bg 1: GoBtn2
+bg 0: GoBtn1 GoBtn4
+view BoxView: BoxUpObj0. BoxUpObj1.~
+in BoxUpObj0: st12BoxTenkey>TenkeyView
+in BoxUpObj1: Item0
+view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
+view StairsView: StairsUp0. Stairs1~ StairsOpen._
+alias StairsUp1 Stairs1
+alias BoxObj Box
+len MawaruSprite 4",
+		["st13"] = @"T
+bg 0: Door! DoorClear- Statue Face. Flash._
+bg 1: Sand Item0 Hint-
+bg 2: Mawaru0 Mawaru1 Mawaru2 Mawaru3 MawaruC
+alias MawaruObj0 Mawaru0
+alias MawaruObj1 Mawaru1
+alias MawaruObj2 Mawaru2
+alias MawaruObj3 Mawaru3
+len MawaruSprite 4",
+		["st14"] = @"T
+bg 3: Door! DoorClear- st14BoxTenkey>TenkeyView Face.
+bg 2: Item0
+bg 1: Hole Crystal._ Item2- Hint- BlackBG. Flash.
+bg 0: GoBtn3 Item1
+view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
+item item_st14_panel_01_s: Panel0
+item item_st14_panel_02_s: Panel1
+alias HintObj Hint
+alias HoleObj Hole",
+		["st15"] = @"T
+bg 4: Door!- DoorClear- Hint Face. Item3
+bg 3: GoBtn4 Box>BoxView
+bg 0: GoBtn3 Tubo>TuboView
+view BoxView: BoxUpObj0. BoxUpObj1.~ DummyStar._
+in BoxUpObj0: StarTenkey
+in BoxUpObj1: Item1
+view TuboView: Item0
+item item_st15_starfish_s: StarObj0. StarObj1.~
+in StarObj0: Star0
+in StarObj1: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5
+item item_st15_buckie_s: Item2-
+alias DoorHint Hint
+alias BoxObj Box",
+		["st16"] = @"T
+bg 5: Door! DoorClear- Face. Item2
+bg 4: GoBtn5 Box>BoxView
+bg 3: GoBtn4
+bg 0: GoBtn3 DummyItem0>DummyView
+view DummyView: Item0
+view BoxView: BoxUpObj0. BoxUpObj1.~ DuumyTenkey.
+in BoxUpObj0: st16BoxTenkey>TenkeyView
+in BoxUpObj1: Item1
+view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
+item item_st16_slate_s: SlateObj0. SlateObj1.~
+in SlateObj0: Slate0
+alias BoxObj Box",
 		["st20"] = @"E
 bg 4: Stairs>StairsUp GoBtn2
 bg 2: GoBtn4 Iseki>IsekiUp Coffin>CoffinUp Box>BoxUp

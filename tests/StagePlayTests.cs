@@ -179,4 +179,80 @@ public class StagePlayTests
 			"tap GoBtn5", "wait 1.2", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
 		Cleared(p, "st11");
 	}
+
+	[Fact]
+	public void Stage12RedStatueOpensTheStairs()
+	{
+		Player p = Play.Scene("st12");
+		p.Run("wait 2.2", "tap Mawaru_R", "tap Mawaru_R", "tap MawaruHint", "click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2",
+			"click Bottom", "wait 1.2", "tap GoBtn1", "wait 1.2", "tap GoBtn2", "wait 1.2", "tap GoBtn3", "wait 1.2", "tap Box", "tap st12BoxTenkey",
+			"tap Btn2", "tap Btn8", "tap Btn4");
+		Assert.True(Play.Get<Collider2D>("Btn3").enabled);
+		p.Run("tap Btn4", "tap Btn3", "wait 1.1", "tap Item0", "click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2",
+			"click Bottom", "wait 1.2", "tap GoBtn4", "wait 1.2", "tap GoBtn5", "wait 1.2", "tap GoBtn6", "wait 1.2", "tap Mawaru_L");
+		Assert.Single(Play.Items);
+		p.Run("click ItemBox0", "tap Mawaru_L", "wait 0.6", "tap Stairs", "tap Stairs1", "wait 2");
+		Cleared(p, "st12");
+	}
+
+	[Fact]
+	public void Stage13StatuesTurnOnlyOnceTheChaliceLightsThem()
+	{
+		Player p = Play.Scene("st13");
+		p.Run("wait 2.2", "click Right", "wait 1.2", "tap Mawaru0");
+		Assert.Equal(46, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "click Left", "wait 1.2", "click Left");
+		Assert.False(Play.Get<Collider2D>("RightBtn").enabled);
+		p.Run("wait 1.2");
+		Assert.Equal("place_alphabet_0", Play.Get<UI2DSprite>("Place2").sprite2D.name);
+		Assert.NotNull(Play.Obj("RadarT1"));
+		p.Run("click TextClose", "tap Item0", "click TextClose", "click ItemBox0", "tap Sand", "wait 1.1", "click Right", "wait 1.2",
+			"click ItemBox0", "tap Statue", "click TextClose", "click Right", "wait 1.2");
+		foreach (string statue in new[] { "Mawaru0", "Mawaru0", "Mawaru1", "Mawaru2", "Mawaru2", "Mawaru2", "Mawaru3", "Mawaru3" }) p.Run("tap " + statue);
+		p.Run("click TextClose", "click Left", "wait 1.2", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st13");
+	}
+
+	[Fact]
+	public void Stage14CrystalLightsTheRoomAndThePanelsJoin()
+	{
+		Player p = Play.Scene("st14");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "tap Item1", "click TextClose", "click Right", "wait 1.2", "tap Item0", "click TextClose",
+			"click Left", "wait 1.2", "click Left", "wait 1.2", "click TextClose", "click ItemBox1", "tap Hole", "wait 1.1", "click TextClose",
+			"tap Item2", "click TextClose", "click ItemBox0", "click ItemBox0", "click ItemBox1", "tap Panel0", "click TextClose");
+		Assert.Equal(new[] { "item_st14_panel_s" }, Play.Items);
+		p.Run("click Right", "wait 1.2", "tap GoBtn3", "wait 1.2", "tap st14BoxTenkey", "tap Btn2", "tap Btn4", "tap Btn6", "tap Btn8",
+			"click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st14");
+	}
+
+	[Fact]
+	public void Stage15StarfishOpensTheBoxOnlyWithTheButtonsSet()
+	{
+		Player p = Play.Scene("st15");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap Tubo", "tap Item0", "click TextClose", "tap GoBtn3",
+			"wait 1.2", "click ItemBox0", "tap Box", "tap StarTenkey");
+		Assert.Single(Play.Items);
+		p.Run("click UpClose", "click ItemBox0", "tap Star0", "tap Btn1", "tap Btn3", "tap Btn4", "click ItemUpClose", "tap Box", "tap StarTenkey",
+			"tap Item1", "click TextClose", "tilt 1 0 0", "tilt -1 0 0", "wait 0.6", "click ItemBox0", "click ItemBox0", "tap Item2",
+			"click TextClose", "click ItemBox0", "tap GoBtn4", "wait 1.2", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st15");
+	}
+
+	[Fact]
+	public void Stage16HookRefusedUntilHeldThenGivesTheKey()
+	{
+		Player p = Play.Scene("st16");
+		p.Run("wait 2.2", "tap Item2");
+		Assert.Equal(59, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "click Bottom", "wait 1.2");
+		Assert.Equal("place_no_3", Play.Get<UI2DSprite>("Place1").sprite2D.name);
+		Assert.NotNull(Play.Obj("RadarT4"));
+		p.Run("tap Box", "tap st16BoxTenkey", "tap Btn0", "tap Btn2", "tap Btn6", "tap Btn8", "wait 1.1", "click TextClose", "tap Item1",
+			"click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap DummyItem0");
+		for (int i = 0; i < 4; i++) p.Run("tap Item0", "wait 0.5");
+		p.Run("click TextClose", "click ItemBox0", "tap GoBtn3", "wait 1.2", "tap GoBtn4", "wait 1.2", "tap GoBtn5", "wait 1.2", "tap Item2",
+			"click TextClose", "click ItemBox1", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st16");
+	}
 }
