@@ -1,7 +1,8 @@
 // Each stage's own layout, read from its GM_StN: the letter of its views, its gimmicks in the
 // room's views (bg N), its zoom views (view) and item views (item, named after the item's
 // sprite), what sits inside an object (in), sprite names, array lengths, clips, and fields that
-// name another object (alias FIELD OBJECT), and the game's own script on an object (add OBJECT TYPE).
+// name another object (alias FIELD OBJECT), the game's own script on an object (add OBJECT TYPE),
+// and a place that the code compares (at OBJECT X Y, local).
 // A gimmick token is NAME with marks: >VIEW opens that view, - collider off, _ sprite hidden,
 // ~ object inactive, . no collider, ! door (its clip ends with DoorAnimeEnd), * grows when
 // pressed (ButtonTweenScale), ^ swaps to its pressed sprite (BtnChange).
@@ -186,6 +187,48 @@ view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gr
 item item_st16_slate_s: SlateObj0. SlateObj1.~
 in SlateObj0: Slate0
 alias BoxObj Box",
+		["st17"] = @"T
+bg 6: Stairs>StairsView
+bg 5: GoBtn6
+bg 4: GoBtn5 Hint>HintView
+bg 3: GoBtn4 Box>BoxUp
+bg 0: GoBtn3 Coffin>CoffinView
+view BoxUp: Box0 Rope. Box1~ BoxUpObj2.~
+in BoxUpObj2: Gem_
+view HintView: HintFlash0. HintFlash1._
+view CoffinView: CoffinObj0. CoffinObj1.~
+in CoffinObj0: Coffin0
+in CoffinObj1: Item0
+view StairsView: Stairs0>TenkeyView Stairs1- TenkeyObj. StairsOpen._ InputSpritre.
+view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
+item item_st17_knife_s: KnifeObj0. KnifeObj1.~
+in KnifeObj0: Knife0
+alias BoxUpObj0 Box0
+alias BoxUpObj1 Box1
+alias GemObj Gem
+alias BoxObj Box
+alias StairsUpObj0 Stairs0
+alias StairsUpObj1 Stairs1",
+		["st18"] = @"E
+bg 0: Door!- DoorClear- DoorTenkey>TenkeyView Face. Statue>StatueView Hand
+bg 1: Item0 DummyBoard._
+view TenkeyView: Panel0 Panel1 Panel2 Panel3
+view StatueView: Board_
+at Panel0 0 1.35
+at Panel1 0 0.35
+at Panel2 0 -0.65
+at Panel3 0 -1.65",
+		["st19"] = @"E
+bg 3: Door!- DoorClear- DoorHint Face.
+bg 2: Tako Item1- Scales0 ScalesObj1.
+bg 1: Hint Sekihi Pot~
+bg 0: GoBtn2 Box>BoxView
+view BoxView: BoxUpObj0. BoxUpObj1.~
+in BoxUpObj0: st19BoxTenkey>TenkeyView
+in BoxUpObj1: Item0
+view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
+alias ScalesObj0 Scales0
+alias BoxObj Box",
 		["st20"] = @"E
 bg 4: Stairs>StairsUp GoBtn2
 bg 2: GoBtn4 Iseki>IsekiUp Coffin>CoffinUp Box>BoxUp
@@ -216,6 +259,8 @@ alias StairsUpObj1 Stairs1",
 	{
 		return new Vector3(-2.4f + 1.2f * (n % 5), 4f - 1.1f * (n / 5), 0f);
 	}
+
+	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
 	public static void Fill(Layout layout, GM_Base gm, GameObject stage, GameObject gimmic, GameObject item)
 	{
@@ -298,9 +343,13 @@ alias StairsUpObj1 Stairs1",
 				case "len": lengths[w[1]] = int.Parse(w[2]); break;
 				case "alias": named[w[1]] = named[w[2]]; break;
 				case "add": named[w[1]].AddComponent(typeof(GM_Base).Assembly.GetType(w[2])); break;
+				case "at":
+					Vector3 local = named[w[1]].transform.localPosition;
+					named[w[1]].transform.localPosition = new Vector3(F(w[2]), F(w[3]), local.z);
+					break;
 				case "anim":
 					Animation clip = named[w[1]].GetComponent<Animation>() ?? named[w[1]].AddComponent<Animation>();
-					clip.length = float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture);
+					clip.length = F(w[2]);
 					clip.endEvents.AddRange(w.Skip(3));
 					break;
 			}

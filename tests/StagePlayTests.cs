@@ -255,4 +255,46 @@ public class StagePlayTests
 			"click TextClose", "click ItemBox1", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
 		Cleared(p, "st16");
 	}
+
+	[Fact]
+	public void Stage17RopeCutOnlyWithTheKnifeThenTheKeypadOpensTheStairs()
+	{
+		Player p = Play.Scene("st17");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2",
+			"tap Coffin", "tap Coffin0", "tap Item0", "click TextClose", "click ItemBox0", "click ItemBox0", "tap Knife0", "click TextClose",
+			"click ItemBox1", "tap GoBtn3", "wait 1.2", "tap Box", "tap Box0", "wait 0.5");
+		Assert.True(Play.Get<SpriteRenderer>("Rope").enabled);
+		p.Run("click ItemBox0", "tap Box0", "wait 0.5", "tap Box0", "tap Box1", "click ItemBox1", "tap Gem", "wait 1.6");
+		Assert.Equal(new[] { "item_st17_knife_s" }, Play.Items);
+		p.Run("tap GoBtn4", "wait 1.2", "tap GoBtn5", "wait 1.2", "tap GoBtn6", "wait 1.2", "tap Stairs", "tap Stairs0");
+		foreach (string btn in new[] { "Btn1", "Btn2", "Btn4", "Btn6", "Btn8" }) p.Run("tap " + btn);
+		p.Run("wait 1.6", "tap Stairs1", "wait 2");
+		Cleared(p, "st17");
+	}
+
+	[Fact]
+	public void Stage18PanelsSwappedIntoOrder()
+	{
+		Player p = Play.Scene("st18");
+		p.Run("wait 2.2", "click Right", "wait 1.2", "tap Item0", "click TextClose", "click Left", "wait 1.2", "click ItemBox0", "tap Statue",
+			"tap Board", "click TextClose", "tap DoorTenkey", "tap Panel3", "tap Panel3", "tap Panel3", "tap Panel2");
+		Assert.False(Play.Get<Collider2D>("Door").enabled);
+		p.Run("tap Panel3", "tap Panel1", "tap Panel3", "tap Panel0", "click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st18");
+	}
+
+	[Fact]
+	public void Stage19PotAtTheMonumentYieldsTheStoneForTheScales()
+	{
+		Player p = Play.Scene("st19");
+		p.Run("wait 2.2", "tap Scales0");
+		Assert.Equal(69, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "click Bottom", "wait 1.2", "tap Box", "tap st19BoxTenkey", "tap Btn1", "tap Btn2", "tap Btn4", "tap Btn7",
+			"tap Btn8", "wait 1.1", "tap Item0", "click TextClose", "click Right", "wait 1.2", "click ItemBox0", "tap Sekihi", "click TextClose",
+			"click Left", "wait 1.2", "tap GoBtn2", "wait 1.2");
+		Assert.Null(Play.Obj("Tako"));
+		p.Run("tap Item1", "click TextClose", "click ItemBox0", "tap Scales0", "wait 0.6", "click Right", "wait 1.2", "tap Door", "wait 1.1",
+			"tap DoorClear", "wait 1");
+		Cleared(p, "st19");
+	}
 }
