@@ -55,17 +55,16 @@ public static class StageScene
 		item.AddComponent<GimmicItemGroup>();
 		Backdrop("GimmicItemUpCollider", ItemBackdropZ);
 		Backdrop("TextCollider", TextZ);
-		Stages.Fill(layout, gm, stage, gimmic, item);
 
 		// The top toolbar: item slots, each a button of its own.
-		NGUI_Toolbar_T toolT = Obj("Toolbar_T", null, 0f, 0f, 0f, "Toolbar_T").AddComponent<NGUI_Toolbar_T>();
+		NGUI_Toolbar_T toolT = Obj("Toolbar_T", null, 0f, 0f, ToolZ, "Toolbar_T").AddComponent<NGUI_Toolbar_T>();
 		toolT.ItemBox = new UISprite[Slots];
 		toolT.UseItemBox = new GameObject[Slots];
 		UISprite[] push = new UISprite[Slots];
 		for (int i = 0; i < Slots; i++)
 		{
 			string box = "ItemBox" + i;
-			toolT.UseItemBox[i] = Btn(player, box, null, -2.8f + 0.8f * i, 5.3f, () => ui.UseItem(box));
+			toolT.UseItemBox[i] = Btn(player, box, toolT.gameObject, -2.8f + 0.8f * i, 5.3f, () => ui.UseItem(box));
 			toolT.ItemBox[i] = Widget<UISprite>("Item", toolT.UseItemBox[i], 0f, 0f, 0f);
 			push[i] = Widget<UISprite>("Push", toolT.UseItemBox[i], 0f, 0f, 0f);
 		}
@@ -75,21 +74,21 @@ public static class StageScene
 		Set(toolT, "Hint", hint.AddComponent<AdWebViewHint>());
 
 		// The bottom toolbar: arrows, close buttons, the message line, place signs and radars.
-		GameObject tb = Obj("Toolbar_B", null, 0f, 0f, 0f, "Toolbar_B");
+		GameObject tb = Obj("Toolbar_B", null, 0f, 0f, ToolZ, "Toolbar_B");
 		tb.AddComponent<UIAnchor>();
 		NGUI_Toolbar_B toolB = tb.AddComponent<NGUI_Toolbar_B>();
 		Set(toolB, "ViewCamera", Obj("ViewCamera", null, 0f, 0f, -10f).AddComponent<tk2dCamera>());
 		Set(toolB, "ViewCamera1", Obj("ViewCamera1", null, 0f, 0f, -10f, null, false).AddComponent<tk2dCamera>());
 		string arrows = new Dictionary<char, string> { { 'F', "" }, { 'U', "" }, { 'T', "LR" }, { 'E', "R" }, { 'R', "R" } }[layout.Letter];
-		toolB.LeftBtn = Btn(player, "Left", null, -2.6f, -5.2f, () => ui.StageArrow("LeftBtn"));
-		toolB.RightBtn = Btn(player, "Right", null, 2.6f, -5.2f, () => ui.StageArrow("RightBtn"));
-		toolB.BottomBtn = Btn(player, "Bottom", null, 0f, -5.2f, () => ui.StageArrow("BottomBtn"));
+		toolB.LeftBtn = Btn(player, "Left", tb, -2.6f, -5.2f, () => ui.StageArrow("LeftBtn"));
+		toolB.RightBtn = Btn(player, "Right", tb, 2.6f, -5.2f, () => ui.StageArrow("RightBtn"));
+		toolB.BottomBtn = Btn(player, "Bottom", tb, 0f, -5.2f, () => ui.StageArrow("BottomBtn"));
 		toolB.LeftBtn.SetActive(arrows.Contains('L'));
 		toolB.RightBtn.SetActive(arrows.Contains('R'));
 		toolB.BottomBtn.SetActive(false);
-		toolB.UpCloseBtn = Btn(player, "UpClose", null, 1.2f, -4.6f, ui.GimmicUnDisp);
-		toolB.UpItemCloseBtn = Btn(player, "ItemUpClose", null, 1.8f, -4.6f, ui.GimmicItemUnDisp);
-		toolB.TextCloseBtn = Btn(player, "TextClose", null, 2.4f, -4.6f, ui.TextUnDisp);
+		toolB.UpCloseBtn = Btn(player, "UpClose", tb, 1.2f, -4.6f, ui.GimmicUnDisp);
+		toolB.UpItemCloseBtn = Btn(player, "ItemUpClose", tb, 1.8f, -4.6f, ui.GimmicItemUnDisp);
+		toolB.TextCloseBtn = Btn(player, "TextClose", tb, 2.4f, -4.6f, ui.TextUnDisp);
 		toolB.UpCloseBtn.SetActive(false);
 		toolB.UpItemCloseBtn.SetActive(false);
 		toolB.TextCloseBtn.SetActive(false);
@@ -164,6 +163,7 @@ public static class StageScene
 
 		Obj("Input", null, 0f, 0f, 0f, "Input").AddComponent<InputEventTrigger>();
 		Obj("SavetoSaver").AddComponent<SavetoSaver>();
+		Stages.Fill(layout, gm, stage, gimmic, item, player);
 
 		Set(ui, "toolT", toolT);
 		Set(ui, "toolB", toolB);

@@ -1,8 +1,9 @@
 // Each stage's own layout, read from its GM_StN: the letter of its views, its gimmicks in the
 // room's views (bg N), its zoom views (view) and item views (item, named after the item's
 // sprite), what sits inside an object (in), sprite names, array lengths, clips, and fields that
-// name another object (alias FIELD OBJECT), the game's own script on an object (add OBJECT TYPE),
-// and a place that the code compares (at OBJECT X Y, local).
+// name another object (alias FIELD OBJECT, one of the scene's too), the game's own script on an
+// object (add OBJECT TYPE), a place that the code compares (at OBJECT X Y, local), and a button
+// that the scene wires to a method of the stage (button NAME METHOD, off until the code turns it on).
 // A gimmick token is NAME with marks: >VIEW opens that view, - collider off, _ sprite hidden,
 // ~ object inactive, . no collider, ! door (its clip ends with DoorAnimeEnd), * grows when
 // pressed (ButtonTweenScale), ^ swaps to its pressed sprite (BtnChange).
@@ -229,6 +230,21 @@ in BoxUpObj1: Item0
 view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
 alias ScalesObj0 Scales0
 alias BoxObj Box",
+		["st21"] = @"R
+bg 0: CollectionObj. Door! DoorClear- Face. Gear Gear1. Gear2._ Iseki0
+in CollectionObj: Collections0._ Collections1._ Collections2._ Collections3._ Collections4._ CollectionPos0. CollectionPos1. CollectionPos2. CollectionPos3. CollectionPos4.
+bg 1: Box>BoxView Turtle>TurtleView Item0
+view BoxView: BoxUpObj0. BoxUpObj1.~ DummyTenkey.
+in BoxUpObj0: st21BoxTenkey>TenkeyView
+in BoxUpObj1: Item1
+view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._
+view TurtleView: LeftArm RightArm
+alias Gear0 Gear
+alias BoxObj Box
+alias Toolbar_T Toolbar_T
+alias Toolbar_B Toolbar_B
+len TurtleArm 2
+button GoBtn GoBtnPush",
 		["st20"] = @"E
 bg 4: Stairs>StairsUp GoBtn2
 bg 2: GoBtn4 Iseki>IsekiUp Coffin>CoffinUp Box>BoxUp
@@ -244,6 +260,67 @@ in CoffinUpObj1: Coffin1
 len FormObj 3
 alias StairsUpObj0 Stairs0
 alias StairsUpObj1 Stairs1",
+		["st22"] = @"R
+bg 2: Door!- DoorClear- Face. Turtle>TurtleView Gear0. Gear1.
+bg 1: GoBtn2 Tako Iseki0
+bg 0: Iseki1 Iseki2
+view TurtleView: LeftArm RightArm
+alias TurtleObj Turtle
+len TurtleArm 2",
+		["st23"] = @"R
+bg 3: Door! DoorClear- Face. Stone0 Stone01. Stone02. Stone03. Stone04. Stone1 Stone11. Stone12. Stone13. Stone14. Stone2 Stone21. Stone22. Stone23. Stone24.
+bg 2: Gear0. Gear1.
+bg 1: GoBtn2 Tako Ink. Item1
+bg 0: GoBtn3 Item0
+alias Stone00 Stone0
+alias Stone10 Stone1
+alias Stone20 Stone2",
+		["st24"] = @"R
+bg 4: Door! DoorClear- Face. Box>BoxUp
+bg 5: Chess0>Chess0Up
+bg 6: Chess1>Chess1Up
+bg 3: GoBtn4 Gear0. Gear1.
+bg 1: GoBtn2
+bg 2: Chess2>Chess2Up
+bg 0: GoBtn3
+view Chess0Up: Item0
+view Chess1Up: Item1
+view Chess2Up: Item2
+view BoxUp: BoxUpObj0. BoxUpObj1.~ DummyTenkey.
+in BoxUpObj0: st24BoxTenkey>st24BoxTenkeyUp
+in BoxUpObj1: Item3
+view st24BoxTenkeyUp: Pazzle_T Pazzle_B Pazzle_V T4._ B4._ B5._ V4._ V5._
+item item_st24_chess_01_s: Queen
+item item_st24_chess_02_s: Knight
+item item_st24_chess_03_s: Bishop
+alias Pazzle0 Pazzle_T
+alias Pazzle1 Pazzle_B
+alias Pazzle2 Pazzle_V
+alias QueenObj Queen
+alias KnightObj Knight
+alias BishopObj Bishop
+alias BoxObj Box
+alias PazzuleBoxUp BoxUp
+alias PazzuleTenkeyUp st24BoxTenkeyUp
+sprite KnightSprite up_st_24_chess_02",
+		["st25"] = @"R
+bg 7: Door!- DoorClear- DoorTenkey>TenkeyView Mask.~ StoneObj0._ StoneObj1._ StoneObj2._
+bg 6: Coffin>CoffinView
+bg 5: Gear0. Gear1.
+bg 4: GoBtn7 Daiza>DaizaView StarHint-_
+bg 3: GoBtn4
+bg 1: GoBtn2
+bg 0: GoBtn3
+view TenkeyView: Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Btn6 Btn7 Btn8 Btn9 Btn10 Btn11 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._ Gray6._ Gray7._ Gray8._ Gray9._ Gray10._ Gray11._
+view CoffinView: CoffinUpObj0. CoffinUpObj1.~
+in CoffinUpObj0: Coffin0
+in CoffinUpObj1: Item0
+view DaizaView: DaizaUp
+alias DaizaUpObj DaizaUp
+alias DaizaObj Daiza
+alias BG7 BG7
+alias ui_camera ViewCamera
+alias view_camera ViewCamera",
 	};
 
 	public static bool Has(string scene) { return data.ContainsKey(scene); }
@@ -262,7 +339,7 @@ alias StairsUpObj1 Stairs1",
 
 	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
-	public static void Fill(Layout layout, GM_Base gm, GameObject stage, GameObject gimmic, GameObject item)
+	public static void Fill(Layout layout, GM_Base gm, GameObject stage, GameObject gimmic, GameObject item, Player player)
 	{
 		Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 		Dictionary<GameObject, int> slots = new Dictionary<GameObject, int>();
@@ -341,7 +418,12 @@ alias StairsUpObj1 Stairs1",
 				case "in": Gimmicks(named[w[1]], rest); break;
 				case "sprite": sprites[w[1]] = string.Join(" ", w.Skip(2)); break;
 				case "len": lengths[w[1]] = int.Parse(w[2]); break;
-				case "alias": named[w[1]] = named[w[2]]; break;
+				case "alias": named[w[1]] = named.ContainsKey(w[2]) ? named[w[2]] : GameObject.Find(w[2]); break;
+				case "button":
+					GameObject button = named.ContainsKey(w[1]) ? named[w[1]] : Place(w[1], bg0);
+					Box(button, false);
+					player.Button(w[1], button, () => gm.SendMessage(w[2]));
+					break;
 				case "add": named[w[1]].AddComponent(typeof(GM_Base).Assembly.GetType(w[2])); break;
 				case "at":
 					Vector3 local = named[w[1]].transform.localPosition;

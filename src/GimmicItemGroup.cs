@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +16,15 @@ public class GimmicItemGroup : StageGroup
 		{
 			view.gameObject.SetActive(view.name == ShowName);
 		}
-		GM_Base.Instance.GimmicItemDisp(ShowName);
+		StartCoroutine(Shown(ShowName));
+	}
+
+	// The stage hears of the item a frame later, once the toolbar has taken down what was showing,
+	// so a message that it shows for the item stays over it.
+	IEnumerator Shown(string Name)
+	{
+		yield return null;
+		GM_Base.Instance.GimmicItemDisp(Name);
 	}
 
 	public void GimmicItemUnDisp()

@@ -297,4 +297,86 @@ public class StagePlayTests
 			"tap DoorClear", "wait 1");
 		Cleared(p, "st19");
 	}
+
+	[Fact]
+	public void Stage21SendsBackToTheSelectionUntilAllFiveTreasuresAreFound()
+	{
+		Player p = Play.Scene("st21", "Collection0", "get", "Collection1", "get");
+		p.Run("wait 2.2", "click Right");
+		Assert.Equal(0, Play.ToolB.StageState);
+		p.Run("wait 1.5", "click GoBtn", "wait 1.2");
+		Assert.Equal("StageSelect", p.Scene);
+	}
+
+	[Fact]
+	public void Stage21GearPlacedOpensTheDoor()
+	{
+		Player p = Play.Scene("st21", "Collection0", "get", "Collection1", "get", "Collection2", "get", "Collection3", "get", "Collection4", "get");
+		p.Run("wait 2.2", "wait 4.5", "tap Gear");
+		Assert.Equal(78, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "click Right", "wait 1.2", "tap Box", "tap st21BoxTenkey", "tap Btn1", "tap Btn5", "tap Btn6", "wait 1.1",
+			"tap Item1", "click TextClose", "click Left", "wait 1.2");
+		Assert.Equal("place_alphabet_0", Play.Get<UI2DSprite>("Place2").sprite2D.name);
+		Assert.NotNull(Play.Obj("RadarR0"));
+		p.Run("click ItemBox0", "tap Gear", "click TextClose", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st21");
+	}
+
+	[Fact]
+	public void Stage22WrongArmOrderStartsOver()
+	{
+		Player p = Play.Scene("st22");
+		p.Run("wait 2.2", "tap Turtle");
+		for (int i = 0; i < 5; i++) p.Run("tap LeftArm", "wait 0.3");
+		Assert.Equal(32, Play.ToolB.OldTextNo);
+		p.Run("wait 0.5");
+		foreach (string arm in new[] { "RightArm", "LeftArm", "RightArm", "RightArm", "LeftArm" }) p.Run("tap " + arm, "wait 0.3");
+		p.Run("click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st22");
+	}
+
+	[Fact]
+	public void Stage23OctopusTakesTheSpearThenInksThePanel()
+	{
+		Player p = Play.Scene("st23");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "tap Item0", "click TextClose", "click Right", "wait 1.2", "tap Item1", "click TextClose",
+			"click ItemBox0", "tap Tako");
+		Assert.Equal(70, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "click ItemBox1", "tap Tako", "wait 0.6", "click TextClose", "click ItemBox0", "tap Tako", "click TextClose");
+		Assert.Equal(new[] { "item_st23_panel_02_s" }, Play.Items);
+		p.Run("click Left", "wait 1.2", "tap GoBtn3", "wait 1.2");
+		foreach (string stone in new[] { "Stone0", "Stone0", "Stone0", "Stone0", "Stone1", "Stone2", "Stone2", "Stone2" }) p.Run("tap " + stone);
+		p.Run("click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st23");
+	}
+
+	[Fact]
+	public void Stage24PiecesFitOnlyTurnedTheRightWay()
+	{
+		Player p = Play.Scene("st24");
+		p.Run("wait 2.2", "click Left", "wait 1.2", "tap Chess0", "tap Item0", "click TextClose", "click Left", "wait 1.2", "tap Chess1", "tap Item1",
+			"click TextClose", "click Right", "wait 1.2", "click Right", "wait 1.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2",
+			"click Right", "wait 1.2", "tap GoBtn2", "wait 1.2", "tap Chess2", "tap Item2", "click TextClose", "click Bottom", "wait 1.2",
+			"click Left", "wait 1.2", "tap GoBtn3", "wait 1.2", "tap GoBtn4", "wait 1.2", "tap Box", "tap st24BoxTenkey", "click ItemBox1", "tap Pazzle_V");
+		Assert.Equal(89, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "click Left", "wait 1.2", "click ItemBox0", "click ItemBox0", "tap Queen", "tap Queen", "click TextClose",
+			"click ItemBox1", "click ItemBox1", "tap Knight", "click TextClose", "click Right", "wait 1.2", "tap Box", "tap st24BoxTenkey",
+			"click ItemBox0", "tap Pazzle_T", "click ItemBox0", "tap Pazzle_V", "click ItemBox0", "tap Pazzle_B", "wait 1.1", "tap Item3",
+			"click TextClose", "click Left", "wait 1.2", "click Right", "wait 1.2", "click ItemBox0", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Cleared(p, "st24");
+	}
+
+	[Fact]
+	public void Stage25EndsTheGameInTheResult()
+	{
+		Player p = Play.Scene("st25");
+		p.Run("wait 2.2", "click Bottom", "wait 1.2", "click Left", "wait 1.2", "click Left", "wait 1.2", "tap Coffin", "tap Coffin0", "tap Item0",
+			"click TextClose", "click Right", "wait 1.2", "click Right", "wait 1.2", "click ItemBox0", "tap Daiza", "tap DaizaUp", "click TextClose",
+			"click TextClose", "wait 2");
+		Assert.True(Play.Get<Collider2D>("StarHint").enabled);
+		p.Run("tap GoBtn7", "wait 1.2", "tap DoorTenkey");
+		foreach (string btn in new[] { "Btn0", "Btn1", "Btn3", "Btn4", "Btn6", "Btn9" }) p.Run("tap " + btn);
+		p.Run("wait 0.6", "click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		Assert.Equal("Result", p.Scene);
+	}
 }

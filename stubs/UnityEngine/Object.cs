@@ -188,9 +188,11 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
+				Vector3 world = position;
 				if (parentTransform != null) parentTransform.children.Remove(this);
 				parentTransform = value;
 				if (value != null) value.children.Add(this);
+				position = world;
 			}
 		}
 
