@@ -9,7 +9,8 @@ using static Build;
 
 public static class StageScene
 {
-	// Nearer the camera is lower z: a backdrop covers what is farther than it.
+	// Nearer the camera is lower z: a backdrop covers what is farther than it. A message's backdrop
+	// covers the room only: the stages take taps in an open view while a message shows.
 	const float ViewZ = -6f, UpBackdropZ = -5f, ItemViewZ = -11f, ItemBackdropZ = -10f, TextZ = -4f;
 	const float ToolZ = -15f, MenuBackdropZ = -16.5f, MenuZ = -17f, HintBackdropZ = -18.5f, HintZ = -19f;
 	const float FadeZ = -20f, ClearZ = -25f, SceneFadeZ = -30f;
