@@ -159,7 +159,7 @@ public class Player
 		Report();
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	internal static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	// One line for each part of the scene's state that changed.
 	public void Report()

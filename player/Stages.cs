@@ -337,8 +337,6 @@ alias view_camera ViewCamera",
 		return new Vector3(-2.4f + 1.2f * (n % 5), 4f - 1.1f * (n / 5), 0f);
 	}
 
-	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
-
 	public static void Fill(Layout layout, GM_Base gm, GameObject stage, GameObject gimmic, GameObject item, Player player)
 	{
 		Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
@@ -420,18 +418,18 @@ alias view_camera ViewCamera",
 				case "len": lengths[w[1]] = int.Parse(w[2]); break;
 				case "alias": named[w[1]] = named.ContainsKey(w[2]) ? named[w[2]] : GameObject.Find(w[2]); break;
 				case "button":
-					GameObject button = named.ContainsKey(w[1]) ? named[w[1]] : Place(w[1], bg0);
+					GameObject button = Named(w[1]);
 					Box(button, false);
 					player.Button(w[1], button, () => gm.SendMessage(w[2]));
 					break;
 				case "add": named[w[1]].AddComponent(typeof(GM_Base).Assembly.GetType(w[2])); break;
 				case "at":
 					Vector3 local = named[w[1]].transform.localPosition;
-					named[w[1]].transform.localPosition = new Vector3(F(w[2]), F(w[3]), local.z);
+					named[w[1]].transform.localPosition = new Vector3(Player.F(w[2]), Player.F(w[3]), local.z);
 					break;
 				case "anim":
 					Animation clip = named[w[1]].GetComponent<Animation>() ?? named[w[1]].AddComponent<Animation>();
-					clip.length = F(w[2]);
+					clip.length = Player.F(w[2]);
 					clip.endEvents.AddRange(w.Skip(3));
 					break;
 			}
