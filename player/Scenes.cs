@@ -35,7 +35,7 @@ public static class Scenes
 		Set(title, "Texts", texts);
 		Set(title, "Text", text);
 		Set(title, "TextPos", pos);
-		Obj("MoreApp");
+		player.Button("MoreApp", Box(Obj("MoreApp", null, 2f, -3f)).gameObject, () => Singleton<AdManager>.Instance.MoreAppShow());
 		player.Button("Start", Box(Obj("StartBtn", null, -2f, -4f)).gameObject, title.GoStage);
 		player.Button("StageSelect", Box(Obj("StageSelectBtn", null, -1f, -4f)).gameObject, title.GoStageSelect);
 		player.Button("Line", Box(Obj("LineBtn", null, 0f, -4f)).gameObject, title.BtnLinePush);

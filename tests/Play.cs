@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -7,6 +9,12 @@ using Xunit;
 // Starts a scene through the player, as `dotnet run --project player -- SCENE` does.
 public static class Play
 {
+	// The tests keep their prefs in their own file, apart from the user's.
+	public static readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "game_test_prefs.json");
+
+	[ModuleInitializer]
+	internal static void KeepPrefsApart() { PlayerPrefs.Load(PrefsFile); }
+
 	public static Player Scene(string name, params string[] prefs)
 	{
 		PlayerPrefs.DeleteAll();

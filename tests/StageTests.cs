@@ -13,6 +13,15 @@ public class StageTests
 	};
 
 	[Fact]
+	public void ATakenTreasureStaysHiddenInALaterRun()
+	{
+		Play.Scene("st1").Run("wait 2.2", "tap Item0");
+		PlayerPrefs.Load(Play.PrefsFile);
+		new Player().Load("st1");
+		Assert.Null(Play.Obj("Item0"));
+	}
+
+	[Fact]
 	public void StartShowsBannersAndTakesTapsAfterTheFade()
 	{
 		Player p = Play.Scene("st1");

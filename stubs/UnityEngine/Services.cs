@@ -2,6 +2,8 @@
 // PlayerPrefs, Input (set by the host), Screen and Debug.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -25,19 +27,44 @@ namespace UnityEngine
 		}
 	}
 
-	// Kept for the whole run, across loads.
+	// Kept in a file, as Unity keeps them on a desktop: the one that the variable GAME_PREFS names,
+	// else one in the user's home folder. Read once, written on each change.
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, string> strings = new Dictionary<string, string>();
-		static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+		class Store
+		{
+			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
+		}
+
+		static string file;
+		static Store store;
+
+		// Reads the prefs from this file, which keeps them from now on.
+		public static void Load(string path)
+		{
+			file = path;
+			store = File.Exists(path) && new FileInfo(path).Length > 0 ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path)) : new Store();
+		}
+
+		static Store Prefs
+		{
+			get
+			{
+				if (store == null) Load(Environment.GetEnvironmentVariable("GAME_PREFS") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game_prefs.json"));
+				return store;
+			}
+		}
+
+		static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(store)); }
 
 		public static string GetString(string key) { return GetString(key, string.Empty); }
-		public static string GetString(string key, string defaultValue) { return strings.TryGetValue(key, out string v) ? v : defaultValue; }
-		public static void SetString(string key, string value) { strings[key] = value; }
+		public static string GetString(string key, string defaultValue) { return Prefs.Strings.TryGetValue(key, out string v) ? v : defaultValue; }
+		public static void SetString(string key, string value) { Prefs.Strings[key] = value; Save(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return ints.TryGetValue(key, out int v) ? v : defaultValue; }
-		public static void SetInt(string key, int value) { ints[key] = value; }
-		public static void DeleteAll() { strings.Clear(); ints.Clear(); }
+		public static int GetInt(string key, int defaultValue) { return Prefs.Ints.TryGetValue(key, out int v) ? v : defaultValue; }
+		public static void SetInt(string key, int value) { Prefs.Ints[key] = value; Save(); }
+		public static void DeleteAll() { Prefs.Strings.Clear(); Prefs.Ints.Clear(); Save(); }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
