@@ -1,6 +1,7 @@
 // The title (with the film strips and the card gallery), the opening story and the ending,
 // built as their scene files would hold them.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using static Build;
 
@@ -45,20 +46,25 @@ public static class Scenes
 		foreach (string row in new[] { "FilmT", "FilmC", "FilmB" })
 			Set(efect, row, new[] { Obj(row + "0", efect.gameObject, -280f, 0f), Obj(row + "1", efect.gameObject, 280f, 0f) });
 
-		// The gallery: its pictures are seen through PictureCamera, away from the title.
+		// The gallery: its cards and pictures are seen through PictureCamera, away from the title, and
+		// a card is tapped under the name that MoviePopUp.Update looks for. The movie is an ad service
+		// and isn't rebuilt: the Movie button grants the card at once, as the movie's end does.
 		MoviePopUp movie = Obj("MoviePopUp").AddComponent<MoviePopUp>();
 		movie.MoviePopUpObj = movie.gameObject;
+		player.Button("Gallery", Box(Obj("GalleryBtn", null, 2f, -4f)).gameObject, movie.MoviePopUpOn);
+		player.Button("GalleryClose", Box(Obj("GalleryCloseBtn", movie.gameObject, 2f, 4f)).gameObject, movie.MoviePopUpOff);
 		movie.MovieAllCollider = Obj("MovieAllCollider", movie.gameObject, 0f, 0f, 1f);
 		movie.MovieAllCollider.AddComponent<BoxCollider>().enabled = false;
 		movie.CardSprite = new tk2dSprite[3];
 		for (int i = 0; i < 3; i++)
 		{
-			movie.CardSprite[i] = Widget<tk2dSprite>("Card" + (i + 1), movie.gameObject, i - 1f, 2f, 0f);
+			movie.CardSprite[i] = Widget<tk2dSprite>("picture_" + (i + 1), movie.gameObject, 99f + i, 2f, 0f);
 			movie.CardSprite[i].gameObject.AddComponent<BoxCollider>().enabled = false;
 		}
 		movie.PictureCamera = Camera("PictureCamera", 100f, 0f);
 		movie.PicturePopUpCamera = Camera("PicturePopUpCamera", 200f, 0f);
 		movie.PictureUpObj = Obj("PictureUp", movie.gameObject, 100f, 0f, 0f, null, false);
+		player.Button("PictureClose", Box(Obj("PictureCloseBtn", movie.PictureUpObj, 2f, -2f)).gameObject, movie.PictureUpOff);
 		movie.PictureObj = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
@@ -66,7 +72,15 @@ public static class Scenes
 			movie.PictureObj[i].AddComponent<BoxCollider>();
 		}
 		movie.PicturePopUpObj = Obj("PicturePopUp", movie.gameObject, 200f, 0f, 0f, null, false);
-		movie.MovieBtn = Widget<tk2dSprite>("MovieBtn", null, 2f, -4f, 0f);
+		player.Button("PopUpClose", Box(Obj("PopUpCloseBtn", movie.PicturePopUpObj, 2f, -2f)).gameObject, movie.PicturePopUpOff);
+		movie.MovieBtn = Widget<tk2dSprite>("MovieBtn", movie.gameObject, 0f, -3f, 0f);
+		player.Button("Movie", Box(movie.MovieBtn.gameObject).gameObject, movie.CardGetAction);
+		player.State(() => new List<KeyValuePair<string, string>>
+		{
+			new KeyValuePair<string, string>("gallery", movie.gameObject.activeSelf ? "shown" : "hidden"),
+			new KeyValuePair<string, string>("cards", string.Join(", ", movie.CardSprite.Where(c => c.GetComponent<Collider>().enabled).Select(c => c.name).DefaultIfEmpty("-"))),
+			new KeyValuePair<string, string>("picture", string.Join(", ", movie.PictureObj.Where(o => o.activeInHierarchy).Select(o => o.name).DefaultIfEmpty("-"))),
+		});
 	}
 
 	// The opening story and the ending share their page layout.

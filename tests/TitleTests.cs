@@ -71,25 +71,23 @@ public class TitleTests
 	[Fact]
 	public void GalleryUnlocksCardsAndOpensPictures()
 	{
-		Play.Scene("Title");
-		MoviePopUp movie = Object.FindObjectOfType(typeof(MoviePopUp)) as MoviePopUp;
-		Assert.Null(movie);
-		movie = Player.FindAll<MoviePopUp>();
-		movie.MoviePopUpOn();
-		movie.CardGetAction();
+		Player p = Play.Scene("Title");
+		MoviePopUp movie = Player.FindAll<MoviePopUp>();
+		p.Run("click Gallery", "tap picture_2");
+		Assert.False(movie.PictureUpObj.activeSelf);
+		p.Run("click Movie");
 		Assert.Equal("movie_card_1", movie.CardSprite[0].CurrentSprite);
 		Assert.True(movie.PictureObj[0].activeSelf);
-		movie.CardGetAction();
-		movie.CardGetAction();
+		p.Run("click PopUpClose", "click PictureClose", "click Movie", "click Movie");
 		Assert.True(movie.CardSprite[2].GetComponent<Collider>().enabled);
 		Assert.True(movie.PictureObj[2].activeSelf);
-		movie.PicturePopUpOff();
-		movie.PictureUpOff();
+		p.Run("click PopUpClose", "click PictureClose");
 		Assert.False(movie.PictureUpObj.activeSelf);
-		movie.PictureUpObj.SetActive(true);
-		movie.PictureObj[1].SetActive(true);
-		Player.Current.Tap("picture_2");
+		p.Run("tap picture_2");
+		Assert.True(movie.PictureObj[1].activeSelf);
 		Assert.False(movie.PictureObj[1].GetComponent<Collider>().enabled);
 		Assert.True(movie.PicturePopUpObj.activeSelf);
+		p.Run("click GalleryClose");
+		Assert.False(movie.gameObject.activeSelf);
 	}
 }

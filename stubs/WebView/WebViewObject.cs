@@ -1,5 +1,6 @@
 // Stand-in for the native WebViewObject plug-in: no browser is rebuilt; it keeps the address it
-// was told to load, its margins and its visibility.
+// was told to load, its margins and its visibility, and prints `web: URL` when shown and
+// `web: hidden` when hidden.
 using System;
 using UnityEngine;
 
@@ -12,5 +13,9 @@ public class WebViewObject : MonoBehaviour
 	public void Init(Action<string> cb) { }
 	public void LoadURLWithData(string url) { Url = url; }
 	public void SetMargins(int left, int top, int right, int bottom) { Margins = new[] { left, top, right, bottom }; }
-	public void SetVisibility(bool visibility) { Visible = visibility; }
+	public void SetVisibility(bool visibility)
+	{
+		Visible = visibility;
+		Console.WriteLine("web: " + (visibility ? Url : "hidden"));
+	}
 }
