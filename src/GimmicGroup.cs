@@ -23,16 +23,17 @@ public class GimmicGroup : StageGroup
 	}
 
 	// A view that GimmicEventBase opened since the last call was opened from the one hidden just
-	// before it, or from the room.
+	// before it, or from the room. The view hidden just before that shows again (an item view took
+	// it down) is put back, not opened from itself.
 	void Follow()
 	{
 		GameObject showing = Showing();
 		if (showing != null && showing != current)
 		{
-			if (hidden != null)
-				parents.Add(hidden);
-			else
+			if (hidden == null)
 				parents.Clear();
+			else if (hidden != showing)
+				parents.Add(hidden);
 			current = showing;
 		}
 	}
@@ -53,16 +54,21 @@ public class GimmicGroup : StageGroup
 	public void GimmicUnDisp()
 	{
 		Follow();
+		// A view that an item view has taken down stays the one to put back.
+		if (Showing() == null && NGUIManager.Instance.gimmic_item_up_flg)
+			return;
 		hidden = Showing();
 		if (hidden != null)
 			hidden.SetActive(false);
 		current = null;
 	}
 
+	// Whether the view being closed now was opened from another view: none is when an item view
+	// has taken the zoom view down.
 	public bool RedisplayCheck()
 	{
 		Follow();
-		return parents.Count > 0;
+		return Showing() != null && parents.Count > 0;
 	}
 
 	public void Redisplay()
@@ -73,5 +79,8 @@ public class GimmicGroup : StageGroup
 		current = parent;
 		hidden = null;
 		GM_Base.Instance.GimmicDisp(parent.name);
+		// A zoom view again, with its close button and no arrows; the banners stay as they are.
+		NGUIManager.Instance.gimmic_up_flg = true;
+		GM_Base.Instance.toolB.GimmicDisp();
 	}
 }

@@ -188,7 +188,9 @@ public class StagePlayTests
 			"click Bottom", "wait 1.2", "tap GoBtn1", "wait 1.2", "tap GoBtn2", "wait 1.2", "tap GoBtn3", "wait 1.2", "tap Box", "tap st12BoxTenkey",
 			"tap Btn2", "tap Btn8", "tap Btn4");
 		Assert.True(Play.Get<Collider2D>("Btn3").enabled);
-		p.Run("tap Btn4", "tap Btn3", "wait 1.1", "tap Item0", "click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2",
+		p.Run("tap Btn4", "tap Btn3", "wait 1.1", "click UpClose");
+		Assert.Null(Play.Obj("BoxView"));
+		p.Run("tap Box", "tap Item0", "click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2",
 			"click Bottom", "wait 1.2", "tap GoBtn4", "wait 1.2", "tap GoBtn5", "wait 1.2", "tap GoBtn6", "wait 1.2", "tap Mawaru_L");
 		Assert.Single(Play.Items);
 		p.Run("click ItemBox0", "tap Mawaru_L", "wait 0.6", "tap Stairs", "tap Stairs1", "wait 2");
@@ -248,7 +250,7 @@ public class StagePlayTests
 		p.Run("click TextClose", "click Bottom", "wait 1.2");
 		Assert.Equal("place_no_3", Play.Get<UI2DSprite>("Place1").sprite2D.name);
 		Assert.NotNull(Play.Obj("RadarT4"));
-		p.Run("tap Box", "tap st16BoxTenkey", "tap Btn0", "tap Btn2", "tap Btn6", "tap Btn8", "wait 1.1", "click TextClose", "tap Item1",
+		p.Run("tap Box", "tap st16BoxTenkey", "tap Btn0", "tap Btn2", "tap Btn6", "tap Btn8", "wait 1.1", "click TextClose", "tap Box", "tap Item1",
 			"click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap DummyItem0");
 		for (int i = 0; i < 4; i++) p.Run("tap Item0", "wait 0.5");
 		p.Run("click TextClose", "click ItemBox0", "tap GoBtn3", "wait 1.2", "tap GoBtn4", "wait 1.2", "tap GoBtn5", "wait 1.2", "tap Item2",
@@ -359,10 +361,13 @@ public class StagePlayTests
 			"click Right", "wait 1.2", "tap GoBtn2", "wait 1.2", "tap Chess2", "tap Item2", "click TextClose", "click Bottom", "wait 1.2",
 			"click Left", "wait 1.2", "tap GoBtn3", "wait 1.2", "tap GoBtn4", "wait 1.2", "tap Box", "tap st24BoxTenkey", "click ItemBox1", "tap Pazzle_V");
 		Assert.Equal(89, Play.ToolB.OldTextNo);
-		p.Run("click TextClose", "click Left", "wait 1.2", "click ItemBox0", "click ItemBox0", "tap Queen", "tap Queen", "click TextClose",
-			"click ItemBox1", "click ItemBox1", "tap Knight", "click TextClose", "click Right", "wait 1.2", "tap Box", "tap st24BoxTenkey",
-			"click ItemBox0", "tap Pazzle_T", "click ItemBox0", "tap Pazzle_V", "click ItemBox0", "tap Pazzle_B", "wait 1.1", "tap Item3",
-			"click TextClose", "click Left", "wait 1.2", "click Right", "wait 1.2", "click ItemBox0", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
+		p.Run("click TextClose", "tap st24BoxTenkey", "click ItemBox0", "click ItemBox0", "tap Queen", "tap Queen", "click TextClose");
+		Assert.NotNull(Play.Obj("st24BoxTenkeyUp"));
+		Assert.True(Play.ToolB.UpCloseBtn.activeSelf);
+		Assert.Null(Play.Obj("item_st24_chess_01_s"));
+		p.Run("click ItemBox1", "click ItemBox1", "tap Knight", "click TextClose", "click ItemBox0", "tap Pazzle_T", "click ItemBox0", "tap Pazzle_V",
+			"click ItemBox0", "tap Pazzle_B", "wait 1.1", "tap Item3", "click TextClose", "click Left", "wait 1.2", "click Right", "wait 1.2",
+			"click ItemBox0", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
 		Cleared(p, "st24");
 	}
 
