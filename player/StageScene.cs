@@ -15,6 +15,9 @@ public static class StageScene
 	const float ToolZ = -15f, MenuBackdropZ = -16.5f, MenuZ = -17f, HintBackdropZ = -18.5f, HintZ = -19f;
 	const float FadeZ = -20f, ClearZ = -25f, SceneFadeZ = -30f;
 	public const int Slots = 8;
+	// A room view's own (0, 0) is the screen's lower-left corner when it is shown; zoom views are
+	// centred on the screen.
+	public static readonly Vector3 RoomOrigin = new Vector3(-Screen.width / 2f / UnityEngine.Camera.PixelsPerUnit, -Screen.height / 2f / UnityEngine.Camera.PixelsPerUnit, 0f);
 
 	static GameObject Backdrop(string tag, float z, bool active = true)
 	{
@@ -48,7 +51,7 @@ public static class StageScene
 		GameObject stage = Obj("StageGroup" + layout.Letter, null, 0f, 0f, 0f, "StageGroup");
 		stage.AddComponent<StageGroup>();
 		int views = new Dictionary<char, int> { { 'F', 7 }, { 'U', 7 }, { 'T', 7 }, { 'E', 6 }, { 'R', 8 } }[layout.Letter];
-		for (int i = 0; i < views; i++) Obj("BG" + i, stage, i * 20f, 0f, 0f, "BG" + i);
+		for (int i = 0; i < views; i++) Obj("BG" + i, stage, RoomOrigin.x + i * 20f, RoomOrigin.y, 0f, "BG" + i);
 		GameObject gimmic = Obj("GimmicGroup", null, 0f, 0f, ViewZ, "GimmicGroup");
 		gimmic.AddComponent<GimmicGroup>();
 		Backdrop("GimmicUpCollider", UpBackdropZ);

@@ -36,7 +36,8 @@ bg 0: GoBtn1 st2Box>BoxView
 view BoxView: BoxUp0. BoxUp1.~
 in BoxUp0: Box0
 in BoxUp1: Item0
-view TenkeyView: Hint Plate.~ Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._",
+view TenkeyView: Hint Plate.~ Btn0 Btn1 Btn2 Btn3 Btn4 Btn5 Gray0._ Gray1._ Gray2._ Gray3._ Gray4._ Gray5._
+alias HintObj Hint",
 		["st3"] = @"F
 bg 2: Door!- DoorClear- Hand_L Hand_R
 bg 1: GoBtn2 Sekihi>SekihiView
@@ -54,7 +55,8 @@ bg 0: GoBtn2
 view BoxUp: BoxUp0 BoxUp1~
 item item_st4_sieve_s: Sand0. Sand1.~ Item1-
 alias BoxUpObj0 BoxUp0
-alias BoxUpObj1 BoxUp1",
+alias BoxUpObj1 BoxUp1
+alias BoxObj Box",
 		["st5"] = @"F
 bg 5: Stairs->StairsUp Mawaru_R Mawaru_L
 bg 4: Item0 GoBtn5
@@ -65,7 +67,8 @@ view BoxUp: BoxUpObj0. BoxUpObj1.~
 in BoxUpObj0: Box0
 in BoxUpObj1: Item1
 alias StairsUp0 Stairs0
-alias StairsUp1 Stairs1",
+alias StairsUp1 Stairs1
+alias BoxObj Box",
 		["st6"] = @"F
 bg 0: Door!- DoorClear- DummyDoor Ido>IdoUp Clock>ClockUp Box>BoxUp Spear SpearObj0. SpearObj1.~
 view IdoUp: Shell ShellUp0 ShellUp1~
@@ -74,14 +77,17 @@ view BoxUp: BoxUpObj0. BoxUpObj1.~
 in BoxUpObj0: Box0
 in BoxUpObj1: Item0
 alias ShellUpObj0 ShellUp0
-alias ShellUpObj1 ShellUp1",
+alias ShellUpObj1 ShellUp1
+alias BoxObj Box",
 		["st7"] = @"U
-bg 1: Door DoorClear- DummyDoor Swicth RaverBase Stone._ RaverChain0._ RaverChain1._ GimmicRaver.
+bg 1: Door DoorClear- DummyDoor Swicth RaverBase Stone._
+in RaverBase: RaverChain0._ RaverChain1._ GimmicRaver.
 bg 0: GoBtn1 Box>BoxUp Item0
 view BoxUp: BoxUp0 BoxUpObj1.~
 in BoxUpObj1: Item1 Item2
 alias BoxUpObj0 BoxUp0
-len SwicthSprite 2",
+len SwicthSprite 2
+alias BoxObj Box",
 		["st8"] = @"U
 bg 2: Door!- DoorClear- DummyDoor DoorTenkey>TenkeyView
 bg 1: GoBtn2 Sekihi
@@ -259,7 +265,8 @@ in CoffinUpObj0: Coffin0
 in CoffinUpObj1: Coffin1
 len FormObj 3
 alias StairsUpObj0 Stairs0
-alias StairsUpObj1 Stairs1",
+alias StairsUpObj1 Stairs1
+alias BoxObj Box",
 		["st22"] = @"R
 bg 2: Door!- DoorClear- Face. Turtle>TurtleView Gear0. Gear1.
 bg 1: GoBtn2 Tako Iseki0
@@ -358,7 +365,7 @@ alias view_camera ViewCamera",
 			GameObject root = Root(parent);
 			if (!slots.ContainsKey(root)) slots[root] = 0;
 			GameObject go = Obj(name, parent);
-			Vector3 at = root.transform.position + Slot(slots[root]++);
+			Vector3 at = root.transform.position + Slot(slots[root]++) - (root.transform.parent == stage.transform ? StageScene.RoomOrigin : Vector3.zero);
 			go.transform.position = new Vector3(at.x, at.y, parent.transform.position.z - 0.01f);
 			if (!named.ContainsKey(name)) named[name] = go;
 			return go;

@@ -17,6 +17,7 @@ public class StagePlayTests
 		p.Run("wait 2.2", "click Bottom", "wait 1.2", "tap st2Box", "tap Box0", "tap Item0", "click TextClose",
 			"tap GoBtn1", "wait 1.2", "click ItemBox0", "tap DoorTenkey", "tap Hint");
 		Assert.True(Play.Obj("Plate").activeSelf);
+		Assert.False(Play.Get<Collider2D>("Hint").enabled);
 		Assert.Empty(Play.Items);
 		p.Run("tap Btn0", "tap Btn1", "tap Btn2");
 		Assert.Null(Play.Obj("Text"));
@@ -28,7 +29,9 @@ public class StagePlayTests
 	public void Stage3LeverHoldsOnlyOnceTheClogIsGone()
 	{
 		Player p = Play.Scene("st3");
-		p.Run("wait 2.2", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap Kanoke", "tap Kanoke0", "tap Kanoke0",
+		p.Run("wait 2.2", "tap Hand_R");
+		Assert.Equal(12, Play.ToolB.OldTextNo);
+		p.Run("click TextClose", "click Bottom", "wait 1.2", "click Bottom", "wait 1.2", "tap Kanoke", "tap Kanoke0", "tap Kanoke0",
 			"tap Kanoke0", "tap Item0", "click TextClose", "tap GoBtn1", "wait 1.2", "tap Sekihi", "press raver", "drag 0 -2");
 		st3_Raver raver = Play.Get<st3_Raver>("raver");
 		Assert.True(raver.BtnOn);
@@ -92,7 +95,9 @@ public class StagePlayTests
 	public void Stage5StairsOpenOnceBothStatuesTurn()
 	{
 		Player p = Play.Scene("st5");
-		p.Run("wait 2.2", "tap Mawaru_R", "wait 1.1", "tap Stairs");
+		p.Run("wait 2.2", "tap Mawaru_R", "wait 1.1", "tap Mawaru_R", "wait 1.1");
+		Assert.Equal(5.5f, Play.Obj("Mawaru_R").transform.localPosition.x);
+		p.Run("tap Mawaru_R", "wait 1.1", "tap Stairs");
 		Assert.Null(Play.Obj("StairsUp"));
 		p.Run("tap Mawaru_L", "wait 1.1", "click Bottom", "wait 1.2", "tap Item0", "click TextClose", "tap GoBtn5", "wait 1.2",
 			"tap Stairs", "tap Stairs0");
@@ -106,6 +111,7 @@ public class StagePlayTests
 	{
 		Player p = Play.Scene("st6");
 		p.Run("wait 2.2", "tap Box", "tap Box0", "tap Item0", "click TextClose", "tap Ido", "tap ShellUp0");
+		Assert.Equal("BoxSprite", Play.Get<SpriteRenderer>("Box").sprite.name);
 		Assert.Null(Play.Obj("ShellUp1"));
 		p.Run("click UpClose", "click ItemBox0", "tap Ido", "tap ShellUp0", "click TextClose", "tap Ido", "tap ShellUp1", "click TextClose", "tap Clock");
 		for (int i = 0; i < 6; i++) p.Run("tap NeedleBtn0");

@@ -202,7 +202,7 @@ public class StageTests
 		Assert.Null(Play.Obj("BottomBtn"));
 		p.Run("click Left", "wait 1.2", "click Bottom", "wait 1.2");
 		Assert.Equal(2, Play.ToolB.StageState);
-		Assert.Equal(new Vector3(0f, 0f, 0f), Play.Obj("BG2").transform.position);
+		Assert.Equal(StageScene.RoomOrigin, Play.Obj("BG2").transform.position);
 		p.Run("tap Iseki");
 		NGUIManager.Instance.TextDisp(6);
 		p.Run("tap GoBtn4");
