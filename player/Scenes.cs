@@ -77,9 +77,9 @@ public static class Scenes
 		player.Button("Movie", Box(movie.MovieBtn.gameObject).gameObject, movie.CardGetAction);
 		player.State(() => new List<KeyValuePair<string, string>>
 		{
-			new KeyValuePair<string, string>("gallery", movie.gameObject.activeSelf ? "shown" : "hidden"),
-			new KeyValuePair<string, string>("cards", string.Join(", ", movie.CardSprite.Where(c => c.GetComponent<Collider>().enabled).Select(c => c.name).DefaultIfEmpty("-"))),
-			new KeyValuePair<string, string>("picture", string.Join(", ", movie.PictureObj.Where(o => o.activeInHierarchy).Select(o => o.name).DefaultIfEmpty("-"))),
+			Pair("gallery", movie.gameObject.activeSelf ? "shown" : "hidden"),
+			Pair("cards", string.Join(", ", movie.CardSprite.Where(c => c.GetComponent<Collider>().enabled).Select(c => c.name).DefaultIfEmpty("-"))),
+			Pair("picture", string.Join(", ", movie.PictureObj.Where(o => o.activeInHierarchy).Select(o => o.name).DefaultIfEmpty("-"))),
 		});
 	}
 
@@ -107,7 +107,7 @@ public static class Scenes
 		player.Button("Next", next.gameObject, () => story.SendMessage("Next"));
 		player.State(() => new List<KeyValuePair<string, string>>
 		{
-			new KeyValuePair<string, string>("page", Get(story, "NextCnt").ToString())
+			Pair("page", Get(story, "NextCnt").ToString())
 		});
 		return story.gameObject;
 	}

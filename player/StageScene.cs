@@ -188,8 +188,6 @@ public static class StageScene
 		});
 	}
 
-	static KeyValuePair<string, string> Pair(string key, string value) { return new KeyValuePair<string, string>(key, value); }
-
 	static string Showing(GameObject group)
 	{
 		foreach (Transform view in group.transform)

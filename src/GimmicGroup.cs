@@ -54,10 +54,11 @@ public class GimmicGroup : StageGroup
 	public void GimmicUnDisp()
 	{
 		Follow();
+		GameObject showing = Showing();
 		// A view that an item view has taken down stays the one to put back.
-		if (Showing() == null && NGUIManager.Instance.gimmic_item_up_flg)
+		if (showing == null && NGUIManager.Instance.gimmic_item_up_flg)
 			return;
-		hidden = Showing();
+		hidden = showing;
 		if (hidden != null)
 			hidden.SetActive(false);
 		current = null;
