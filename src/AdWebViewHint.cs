@@ -56,7 +56,8 @@ public class AdWebViewHint : MonoBehaviour
 	/// <param name="StageNo">Stage no.</param>
 	public void HintView(int StageNo){
 
-		webViewObjectHint = (new GameObject("webViewObjectHint")).AddComponent<WebViewObject>();
+		if (webViewObjectHint == null)
+			webViewObjectHint = (new GameObject("webViewObjectHint")).AddComponent<WebViewObject>();
 		if (webViewObjectHint != null && isinit==false) {
 			try {
 				// The query carries a fixed os of android, the stage number, and the ad flag
@@ -78,9 +79,11 @@ public class AdWebViewHint : MonoBehaviour
 					isinit = true;
 					webViewObjectHint.SetMargins(0, height, 0, 0);//ウインドウの色濃いものが表示
 				}catch(System.Exception e){
+					Debug.LogWarning ("エラー : " + e.Message);
 				}
 
 			}catch(System.Exception e){
+				Debug.LogWarning ("エラー : " + e.Message);
 			}
 		}
 	}

@@ -141,7 +141,8 @@ public class GM_St22 : GM_Base
 		
 		yield return new WaitForSeconds(0.25f);
 		
-		// SolveCnt resets to 0 after every fifth entry, so it stays within the five slots.
+		// SolveCnt resets to 0 after a wrong fifth entry, and no arm can be tapped after a right
+		// one, so it stays within the five slots.
 		Solvestring[SolveCnt] = Vectol;
 		SolveCnt++;
 		
@@ -168,8 +169,9 @@ public class GM_St22 : GM_Base
 
 				Face.sprite = FaceSprite;
 				LeftArm.sprite = TurtleArm[0];
-				// On success the coroutine ends before the restore code. The tapped arm keeps its
-				// collider off, and the puzzle stays finished.
+				RightArm.GetComponent<Collider2D>().enabled = false;
+				// On success the coroutine ends before the restore code. Both arms keep their
+				// colliders off, and the puzzle stays finished.
 				yield break;
 			}
 			else

@@ -339,6 +339,8 @@ public class StagePlayTests
 		Assert.Equal(32, Play.ToolB.OldTextNo);
 		p.Run("wait 0.5");
 		foreach (string arm in new[] { "RightArm", "LeftArm", "RightArm", "RightArm", "LeftArm" }) p.Run("tap " + arm, "wait 0.3");
+		p.Run("tap RightArm", "wait 0.3");
+		Assert.False(Play.Get<Collider2D>("RightArm").enabled);
 		p.Run("click TextClose", "tap Door", "wait 1.1", "tap DoorClear", "wait 1");
 		Cleared(p, "st22");
 	}

@@ -184,6 +184,8 @@ public class StageTests
 		p.Run("click HintClose");
 		Assert.Null(Play.Obj("HintCollider"));
 		Assert.Null(Play.Obj("HintPanel"));
+		p.Run("click Hint");
+		Assert.True(Play.Get<WebViewObject>("webViewObjectHint").Visible);
 	}
 
 	[Fact]
