@@ -262,34 +262,34 @@ public class GM_St15 : GM_Base {	////マップ画面のイベント関連
 			Solvestring[i] = string.Empty;
 		}
 		
-		int RandNum = 0;
-		int num = 0;
-		int clear = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 		for (int i = 0; i < Btn.Length; i++) {
 			if (Btn[i].enabled) {
-				RandNum++;
+				GrayFlgCnt++;
 			}
 		}
 		
 		// Unlit buttons are collected only when exactly ClearNum are lit. With six buttons that
 		// leaves exactly three unlit, which fits the three-slot Solvestring.
-		if (RandNum == ClearNum) {
+		if (GrayFlgCnt == ClearNum) {
 			for (int i = 0; i < Btn.Length; i++) {
 				if (!Btn[i].enabled) {
-					Solvestring[num] = i.ToString();
-					num++;
+					Solvestring[SolveStringCnt] = i.ToString();
+					SolveStringCnt++;
 				}
 			}
 			
-			if (num == ClearNum) {
+			if (SolveStringCnt == ClearNum) {
 				for (int i = 0; i < Solvestring.Length; i++) {
 					if (Solvestring[i] == AnswerString[i]) {
-						clear++;
+						StringMatchCnt++;
 					}
 				}
 			}
 			
-			if (clear == ClearNum) {
+			if (StringMatchCnt == ClearNum) {
 				StarTenekey = true;
 			}
 		}

@@ -181,58 +181,58 @@ public class GM_St16 : GM_Base {	////マップ画面のイベント関連
 				Solvestring[i] = string.Empty;
 		}
 		
-		int RandNum = 0;
-		int num = 0;
-		int clear = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 		bool flag = false;
 		for (int i = 0; i < Gray.Length; i++) {
 			if (Gray[i].enabled) {
-				RandNum++;
+				GrayFlgCnt++;
 			}
 		}
 		
 		#region クリア判定
-		// RandNum cannot equal both counts, so at most one of the two checks runs. That is why num
-		// and clear can be shared between them.
-		if (RandNum == ClearNum[0]) {
+		// GrayFlgCnt cannot equal both counts, so at most one of the two checks runs. That is why
+		// SolveStringCnt and StringMatchCnt can be shared between them.
+		if (GrayFlgCnt == ClearNum[0]) {
 			for (int i = 0; i < Gray.Length; i++) {
 				if (Gray[i].enabled) {
 					// Lit indices are stored in ascending order because the loop runs upward,
 					// matching the order of AnswerString.
-					Solvestring[num] = i.ToString();
-					num++;
+					Solvestring[SolveStringCnt] = i.ToString();
+					SolveStringCnt++;
 				}
 			}
 			
-			if (num == ClearNum[0]) {
+			if (SolveStringCnt == ClearNum[0]) {
 				for (int i = 0; i < Solvestring.Length; i++) {
 					if (Solvestring[i] == AnswerString[i]) {
-						clear++;
+						StringMatchCnt++;
 					}
 				}
 			}
 			
-			if (clear == ClearNum[0]) {
+			if (StringMatchCnt == ClearNum[0]) {
 				flag = true;
 			}
 		}
-		if (RandNum == ClearNum[1]) {
+		if (GrayFlgCnt == ClearNum[1]) {
 			for (int i = 0; i < Gray.Length; i++) {
 				if (Gray[i].enabled) {
-					Solvestring1[num] = i.ToString();
-					num++;
+					Solvestring1[SolveStringCnt] = i.ToString();
+					SolveStringCnt++;
 				}
 			}
 			
-			if (num == ClearNum[1]) {
+			if (SolveStringCnt == ClearNum[1]) {
 				for (int i = 0; i < Solvestring1.Length; i++) {
 					if (Solvestring1[i] == AnswerString1[i]) {
-						clear++;
+						StringMatchCnt++;
 					}
 				}
 			}
 			
-			if (clear == ClearNum[1]) {
+			if (StringMatchCnt == ClearNum[1]) {
 				flag = true;
 			}
 		}

@@ -227,34 +227,34 @@ public class GM_St17 : GM_Base {
 		for(int a = 0; a < Solvestring.Length; a++){
 			Solvestring[a] = string.Empty;
 		}
-		int count = 0;
-		int count2 = 0;
-		int count3 = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 		//灰色の数がクリア候補数に達した
 		for(int a = 0; a < Gray.Length; a++){
 			if(Gray[a].enabled){
-				count++;
+				GrayFlgCnt++;
 			}
 		}
-		if(count == ClearNum){
+		if(GrayFlgCnt == ClearNum){
 			//灰色配列を解答配列に入れる
 			for(int a = 0; a < Gray.Length; a++){
 				if(Gray[a].enabled){
-					Solvestring[count2] = a.ToString();
-					count2++;
+					Solvestring[SolveStringCnt] = a.ToString();
+					SolveStringCnt++;
 				}
 			}
 			//解答の配列数に達した
-			if(count2 == ClearNum){
+			if(SolveStringCnt == ClearNum){
 				//解答配列数と正解配列が一致するか見る
 				for(int a = 0; a < Solvestring.Length; a++){
 					if(Solvestring[a] == AnswerString[a]){
-						count3++;
+						StringMatchCnt++;
 					}
 				}
 			}
 			//一致数が指定した数値と一致した
-			if(count3 == ClearNum){
+			if(StringMatchCnt == ClearNum){
 				AudioController.Play("クリア");
 				// Locks every button once solved, so toggling cannot undo the solution.
 				for(int a = 0; a < Btn.Length; a++){

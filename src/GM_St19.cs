@@ -199,32 +199,32 @@ public class GM_St19 : GM_Base
 		for(int i = 0;i < Solvestring.Length;i++){
 			Solvestring[i] = string.Empty;
 		}
-		int num = 0;
-		int a = 0;
-		int b = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 		for(int j = 0; j < Gray.Length; j++){
 			if(Gray[j].enabled){
-				num ++;
+				GrayFlgCnt ++;
 			}
 		}
 		// Checked only when exactly ClearNum buttons are lit; with more lit, writing into
 		// Solvestring would run past its five slots.
-		if(num == ClearNum){
+		if(GrayFlgCnt == ClearNum){
 			for(int k = 0; k < Gray.Length; k++){
 				if(Gray[k].enabled){
-					Solvestring[a] = k.ToString();
-					a++;
+					Solvestring[SolveStringCnt] = k.ToString();
+					SolveStringCnt++;
 				}
 			}
-			if(a == ClearNum){
+			if(SolveStringCnt == ClearNum){
 				for(int m = 0;m < Solvestring.Length;m++){
 					if(Solvestring[m] == AnswerString[m]){
-						b++;
+						StringMatchCnt++;
 					}
 				}
 			}
-			// b stays 0 unless all five slots were filled, so a partial match never clears.
-			if(b == ClearNum){
+			// StringMatchCnt stays 0 unless all five slots were filled, so a partial match never clears.
+			if(StringMatchCnt == ClearNum){
 				AudioController.Play("クリア");
 				// Locks every button so the solved code can no longer be toggled off.
 				for(int l = 0;l < Btn.Length;l++){

@@ -143,33 +143,33 @@ public class GM_St2 : GM_Base
 		for(int i = 0;i < Solvestring.Length;i++){
 			Solvestring[i] = string.Empty;
 		}
-		int num = 0;
-		int a = 0;
-		int b = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 		for(int j = 0; j < Gray.Length; j++){
 			if(Gray[j].enabled){
-				num ++;
+				GrayFlgCnt ++;
 			}
 		}
 		// Compared only with exactly three lit buttons, which keeps the writes inside
 		// Solvestring's three slots.
-		if(num == ClearNum){
+		if(GrayFlgCnt == ClearNum){
 			for(int k = 0; k < Gray.Length; k++){
 				if(Gray[k].enabled){
-					Solvestring[a] = k.ToString();
-					a++;
+					Solvestring[SolveStringCnt] = k.ToString();
+					SolveStringCnt++;
 				}
 			}
-			if(a == ClearNum){
+			if(SolveStringCnt == ClearNum){
 				for(int m = 0;m < Solvestring.Length;m++){
 					if(Solvestring[m] == AnswerString[m]){
-						b++;
+						StringMatchCnt++;
 					}
 				}
 			}
 			// On success the buttons are locked, the door becomes tappable and the door's keypad
 			// collider is turned off so the lock cannot be reopened.
-			if(b == ClearNum){
+			if(StringMatchCnt == ClearNum){
 				for(int l = 0;l < Btn.Length;l++){
 					Btn[l].GetComponent<Collider2D>().enabled = false;
 				}

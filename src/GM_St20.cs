@@ -170,30 +170,30 @@ public partial class GM_St20 : GM_Base
 		for(int i = 0;i < Solvestring.Length;i++){
 			Solvestring[i] = string.Empty;
 		}
-		int num = 0;
-		int a = 0;
-		int b = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 		for(int j = 0; j < Gray.Length; j++){
 			if(Gray[j].enabled){
-				num ++;
+				GrayFlgCnt ++;
 			}
 		}
 		// Exactly three lit buttons are required; otherwise the code is not read.
-		if(num == ClearNum){
+		if(GrayFlgCnt == ClearNum){
 			for(int k = 0; k < Gray.Length; k++){
 				if(Gray[k].enabled){
-					Solvestring[a] = (k+1).ToString();
-					a++;
+					Solvestring[SolveStringCnt] = (k+1).ToString();
+					SolveStringCnt++;
 				}
 			}
-			if(a == ClearNum){
+			if(SolveStringCnt == ClearNum){
 				for(int m = 0;m < Solvestring.Length;m++){
 					if(Solvestring[m] == AnswerString[m]){
-						b++;
+						StringMatchCnt++;
 					}
 				}
 			}
-			if(b == ClearNum){
+			if(StringMatchCnt == ClearNum){
 				AudioController.Play("クリア");
 				for(int l = 0;l < Btn.Length;l++){
 					Btn[l].GetComponent<Collider2D>().enabled = false;

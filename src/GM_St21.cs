@@ -337,41 +337,41 @@ public class GM_St21 : GM_Base
 			Solvestring[i] = string.Empty;
 		}
 
-		int GrayCount = 0;
-		int _soCount  = 0;
-		int _solveCnt = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 
 		// 正解の数だけ表示されているなら
 		for(int i = 0;i < Gray.Length;i++)
 		{
 			if(Gray[i].enabled)
-				GrayCount++;
+				GrayFlgCnt++;
 		}
 
-		if(GrayCount == ClearNum)
+		if(GrayFlgCnt == ClearNum)
 		{
 			// 正答に入れる
 			for(int i = 0;i < Gray.Length;i++)
 			{
 				if(Gray[i].enabled)
 				{
-					Solvestring[_soCount] = i.ToString();
-					_soCount++;
+					Solvestring[SolveStringCnt] = i.ToString();
+					SolveStringCnt++;
 				}
 			}
 
 			// 正答数だけ入っているなら
-			if(_soCount == ClearNum)
+			if(SolveStringCnt == ClearNum)
 			{
 				for(int i = 0;i < Solvestring.Length;i++)
 				{
 					if(Solvestring[i] == AnswerString[i])
-						_solveCnt++;
+						StringMatchCnt++;
 				}
 			}
 
 			//正解なら
-			if(_solveCnt == ClearNum)
+			if(StringMatchCnt == ClearNum)
 			{
 				AudioController.Play("クリア");
 				// All buttons are locked after a correct entry, so the pattern cannot be changed

@@ -338,45 +338,45 @@ public class GM_St25 : GM_Base
         for (int i = 0; i < Solvestring.Length; i++)
         { Solvestring[i] = string.Empty; }
 
-        int neko = 0;
+        int GrayFlgCnt = 0;
 
-        int n = 0;
+        int SolveStringCnt = 0;
 
-        int check=0;
+        int StringMatchCnt=0;
 
         for (int i = 0; i < Gray.Length; i++)
         {
             if (Gray[i].enabled)
-            { neko++; }
+            { GrayFlgCnt++; }
         }
 
         // The answer is checked only when exactly ClearNum cells are lit. With fewer or more, the
         // tap only toggles.
-        if (neko == ClearNum)
+        if (GrayFlgCnt == ClearNum)
         {
             for (int i = 0; i < Gray.Length; i++)
             {
                 if (Gray[i].enabled)
                 {
-                    Solvestring[n] = i.ToString();
-                    n++;
+                    Solvestring[SolveStringCnt] = i.ToString();
+                    SolveStringCnt++;
                 }
             }
 
-            // Always true once neko equals ClearNum, because both loops count the same enabled
+            // Always true once GrayFlgCnt equals ClearNum, because both loops count the same enabled
             // overlays.
-            if (n == ClearNum)
+            if (SolveStringCnt == ClearNum)
             {
                 for (int i = 0; i < Solvestring.Length; i++)
                 {
 
                     if (Solvestring[i] == AnswerString[i])
-                    { check++; }
+                    { StringMatchCnt++; }
                 }
 
             }
 
-            if (check == ClearNum)
+            if (StringMatchCnt == ClearNum)
             {
                 AudioController.Stop("揺れ");
                 AudioController.Play("クリア");

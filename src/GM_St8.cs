@@ -210,39 +210,39 @@ public class GM_St8 : GM_Base
 			Solvestring[ i ] = string.Empty;
 		}
 
-		int cnt = 0;
-		int cnt1 = 0;
-		int cnt2 = 0;
+		int GrayFlgCnt = 0;
+		int SolveStringCnt = 0;
+		int StringMatchCnt = 0;
 		for( int i = 0; i < Gray.Length; i++ )
 		{
 			if( Gray[ i ].enabled == true )
 			{
-				cnt++;
+				GrayFlgCnt++;
 			}
 		}
 		// With fewer or more than three lit, nothing is compared; e.g. lit {0,1,5} gives
-		// Solvestring "0","1","5" and a match, while {0,1,4} gives cnt2 of 2.
-		if( cnt == ClearNum )
+		// Solvestring "0","1","5" and a match, while {0,1,4} gives StringMatchCnt of 2.
+		if( GrayFlgCnt == ClearNum )
 		{
 			for( int i = 0; i < Gray.Length; i++ )
 			{
 				if( Gray[ i ].enabled == true )
 				{
-					Solvestring[ cnt1 ] = i.ToString();
-					cnt1++;
+					Solvestring[ SolveStringCnt ] = i.ToString();
+					SolveStringCnt++;
 				}
 			}
-			if( cnt1 == ClearNum )
+			if( SolveStringCnt == ClearNum )
 			{
 				for( int i = 0; i < Solvestring.Length; i++ )
 				{
 					if( Solvestring[ i ] == AnswerString[ i ] )
 					{
-						cnt2++;
+						StringMatchCnt++;
 					}
 				}
 			}
-			if( cnt2 == ClearNum )
+			if( StringMatchCnt == ClearNum )
 			{
 				AudioController.Play( "クリア" );
 				// All buttons lock once solved so the code cannot be toggled off again.
