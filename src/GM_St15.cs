@@ -183,18 +183,18 @@ public class GM_St15 : GM_Base {	////マップ画面のイベント関連
 	private void StarTenkeyTap() {
 		// The starfish must be the selected item, and the keypad must already be solved, before
 		// the box opens.
-		bool flag = false;
+		bool itemflg = false;
 
 		//各アイテムをアイテムボックスから探す
 		for (int cnt = 0; cnt < toolT.ItemBox.Length; cnt++) {
 			if( toolT.ItemPushFlg[cnt] && toolT.SpriteName[cnt] == "item_st15_starfish_s") {
-				flag = true;
+				itemflg = true;
 			}
 		}
 
 		// Needs both conditions. If the keypad is changed after solving, StarTenekey goes false
 		// and placing the starfish does nothing.
-		if (flag && StarTenekey) {
+		if (itemflg && StarTenekey) {
 			Singleton<NGUIManager>.Instance.ItemDelete("item_st15_starfish_s");									// アイテム削除
 			AudioController.Play("箱開ける");
 			BoxUpObj[0].SetActive (false);

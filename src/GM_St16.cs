@@ -184,7 +184,7 @@ public class GM_St16 : GM_Base {	////マップ画面のイベント関連
 		int GrayFlgCnt = 0;
 		int SolveStringCnt = 0;
 		int StringMatchCnt = 0;
-		bool flag = false;
+		bool clearflg = false;
 		for (int i = 0; i < Gray.Length; i++) {
 			if (Gray[i].enabled) {
 				GrayFlgCnt++;
@@ -213,7 +213,7 @@ public class GM_St16 : GM_Base {	////マップ画面のイベント関連
 			}
 			
 			if (StringMatchCnt == ClearNum[0]) {
-				flag = true;
+				clearflg = true;
 			}
 		}
 		if (GrayFlgCnt == ClearNum[1]) {
@@ -233,12 +233,12 @@ public class GM_St16 : GM_Base {	////マップ画面のイベント関連
 			}
 			
 			if (StringMatchCnt == ClearNum[1]) {
-				flag = true;
+				clearflg = true;
 			}
 		}
 		#endregion
 		
-		if (flag) {
+		if (clearflg) {
 			// Locks every button once solved, so the pattern cannot be changed while the
 			// box-opening sequence runs.
 			for (int i = 0; i < Btn.Length; i++) {
@@ -409,16 +409,16 @@ public class GM_St16 : GM_Base {	////マップ画面のイベント関連
 	private void ItemGet2 () {
 		// The key is given only if a selected item-box slot holds the hook. The hook is then used
 		// up in exchange for the key.
-		bool flag = false;
+		bool itemflg = false;
 		//---------------------------------------------------------------------
 		//この処理はアイテムボックスにあるアイテムを調べるので、毎回書いてください
 		for (var i = 0; i < toolT.ItemBox.Length; i++) {
 			if( toolT.ItemPushFlg[i] && toolT.SpriteName[i] == "item_st16_hook_s") {
-				flag = true;
+				itemflg = true;
 			}
 		}
 
-		if (flag) {
+		if (itemflg) {
 			Item[2].gameObject.SetActive(false);															// アイテムオブジェクトを非表示
 			Singleton<NGUIManager>.Instance.ItemDelete("item_st16_hook_s");									// アイテムボックスから削除
 			Singleton<NGUIManager>.Instance.ItemGet("item_up_key_s");										// アイテムボックスへ表示

@@ -225,26 +225,26 @@ public class GM_St23 : GM_Base
 	{
 		bool flg = false;
 
-		string get = string.Empty;
+		string UseItemName = string.Empty;
 		if(!Inkdisp)
 		{
-			get = "item_st23_spear_s";
+			UseItemName = "item_st23_spear_s";
 		}
 		else
 		{
-			get = "item_st23_panel_01_s";
+			UseItemName = "item_st23_panel_01_s";
 		}
 
 		for(int i = 0; i < toolT.ItemBox.Length; i++)
 		{
-			if(toolT.ItemPushFlg[i] == true && toolT.SpriteName[i] == get)
+			if(toolT.ItemPushFlg[i] == true && toolT.SpriteName[i] == UseItemName)
 			{
 				flg = true;
 			}
 		}
 		if(flg)
 		{
-			NGUIManager.Instance.ItemDelete(get);
+			NGUIManager.Instance.ItemDelete(UseItemName);
 			
 			if(!Inkdisp)
 			{

@@ -507,18 +507,18 @@ public class GM_St25 : GM_Base
     {
         // True if the sword is the selected inventory item. The loop takes ItemBox.Length as the
         // size of ItemPushFlg and SpriteName.
-        bool neko = false;
+        bool itemflg = false;
         for (int i = 0; i < toolT.ItemBox.Length; i++)
         {
             if (toolT.ItemPushFlg[i])
             {
                 if (toolT.SpriteName[i] == "item_st25_sword_s")
-                { neko = true; }
+                { itemflg = true; }
             }
         }
 
         // Without the sword, the tap does nothing and shows no text.
-        if (neko)
+        if (itemflg)
         {
             AudioController.Play("石置く");
             Singleton<NGUIManager>.Instance.ItemDelete("item_st25_sword_s");

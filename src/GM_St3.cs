@@ -133,17 +133,17 @@ public class GM_St3 : GM_Base
 
     void RaverGomiTap()
     {
-        bool neko = false;
+        bool itemflg = false;
         for (int i = 0; i < toolT.ItemBox.Length; i++)
         {
             if (toolT.ItemPushFlg[i])
             {
                 if (toolT.SpriteName[i] == "item_st_3_coral_s")
-                { neko = true; }
+                { itemflg = true; }
             }
         }
 
-        if (neko)
+        if (itemflg)
         {
             AudioController.Play("ボタン");
             Singleton<NGUIManager>.Instance.ItemDelete("item_st_3_coral_s");
@@ -178,22 +178,22 @@ public class GM_St3 : GM_Base
             raver.transform.localPosition = raverPos;
         }
 
-        float HandMoveSpeed = 0f;
+        float HandOffset = 0f;
 
         if (!GomiFlg)
         {
             // The gap between the hands grows as the lever drops from 0.85. It is divided by 3
             // instead of 5 after the coral is used. For example, at y = -0.85, 1.7/5 = 0.34 and
             // 1.7/3 ≈ 0.57.
-            HandMoveSpeed =(0.85f - raverPos.y)/5;
+            HandOffset =(0.85f - raverPos.y)/5;
         }
         else
         {
-            HandMoveSpeed = (0.85f - raverPos.y) / 3;
+            HandOffset = (0.85f - raverPos.y) / 3;
         }
 
-        HandObj[0].transform.localPosition = new Vector3(3.25f- HandMoveSpeed, 3.6f, -0.1f);
-        HandObj[1].transform.localPosition = new Vector3(3.25f + HandMoveSpeed, 3.6f, -0.1f);
+        HandObj[0].transform.localPosition = new Vector3(3.25f- HandOffset, 3.6f, -0.1f);
+        HandObj[1].transform.localPosition = new Vector3(3.25f + HandOffset, 3.6f, -0.1f);
 
         // The stage is solved once raver.back goes false. Clear then stops Update, so this runs
         // only once.

@@ -84,17 +84,17 @@ public class GM_St4 : GM_Base
 
     void DoorTap()
     {
-        bool neko = false;
+        bool itemflg = false;
         for (int i = 0; i < toolT.ItemBox.Length; i++)
         {
             if (toolT.ItemPushFlg[i])
             {
                 if (toolT.SpriteName[i] == "item_up_key_s")
-                { neko = true; }
+                { itemflg = true; }
             }
         }
 
-        if (neko)
+        if (itemflg)
         {
             // The key is used up to open the door, and the face sprite changes at the same moment.
             AudioController.Play("鍵");
@@ -137,16 +137,16 @@ public class GM_St4 : GM_Base
 
     void Box1Tap()
     {
-        bool neko = false;
+        bool itemflg = false;
         for (int i = 0; i < toolT.ItemBox.Length; i++)
         {
             if (toolT.ItemPushFlg[i])
             {
                 if (toolT.SpriteName[i] == "item_st4_sieve_s")
-                { neko = true; }
+                { itemflg = true; }
             }
         }
-        if (neko)
+        if (itemflg)
         {
             Singleton<NGUIManager>.Instance.ItemDelete("item_st4_sieve_s");
             BoxUpObj[1].GetComponent<Collider2D>().enabled = false;
