@@ -126,7 +126,7 @@ public class AdWebViewHint : MonoBehaviour
 			yield return www;
 			try{
 			} catch (System.Exception e) {
-				Debug.LogWarning ("エラー : " + ((System.Exception)e).Message);
+				Debug.LogWarning ("エラー : " + e.Message);
 			}
 		}
 	}

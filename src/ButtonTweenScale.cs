@@ -50,7 +50,7 @@ public class ButtonTweenScale : BaseObject {
 		while(diff<=half){
 			diff=Time.timeSinceLevelLoad-starttime;
 			Vector2 scale=Vector2.Lerp(initscale,pressed,diff/half);
-			LocalScale=(Vector3)scale;
+			LocalScale=scale;
 			yield return null;
 		}
 		starttime=Time.timeSinceLevelLoad;
@@ -58,7 +58,7 @@ public class ButtonTweenScale : BaseObject {
 		while(diff<=half){
 			diff=Time.timeSinceLevelLoad-starttime;
 			Vector2 scale=Vector2.Lerp(pressed,initscale,diff/half);
-			LocalScale=(Vector3)scale;
+			LocalScale=scale;
 			yield return null;
 		}
 

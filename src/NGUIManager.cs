@@ -329,8 +329,7 @@ public class NGUIManager : Singleton<NGUIManager>
 	}
 	public void BtnAsobiPush(){
 		AudioController.Play("ボタン");
-		string url = string.Empty;
-		url = "http://link.example/app";
+		string url = "http://link.example/app";
 		Application.OpenURL(url);
 	}
 	public void BtnLinePush(){

@@ -98,10 +98,9 @@ public class NGUI_Info : MonoBehaviour
         }
 
         //インタースティシャル広告表示
-        int _rand;
         // Random.Range with ints excludes the maximum, so the result is 0..99. With the default
         // rate of 15, an ad shows on about 15% of opens.
-        _rand = Random.Range(0,100);
+        int _rand = Random.Range(0,100);
         if( (_rand < this.interstitialmenurate) && (Singleton<AdManager>.Instance != null) && (this.adenable == "adon") && (this.interstitialmode_ != string.Empty) )
         {
             // Only "nend" and "goodad" trigger an ad. Any other mode value shows nothing.

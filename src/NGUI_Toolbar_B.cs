@@ -88,7 +88,6 @@ public class NGUI_Toolbar_B : MonoBehaviour
         // ending in "E" gives "E".
         StageName = stagegroup.name.Substring(stagegroup.name.Length - 1);
 
-        int count = 0;
         // View counts: F, U and T have 7, E has 6, R has 8. Any other letter leaves StageNum at 0,
         // the list stays empty, and the line after the loop throws.
         if (StageName == "F")
@@ -121,10 +120,9 @@ public class NGUI_Toolbar_B : MonoBehaviour
         StageBGPos = new Vector3[StageNum];
         for (int i = 0; i < StageNum; i++)
         {
-            count = i;
             // Every view needs an object tagged BG0..BG(n-1). A missing tag adds a StageBg for a
             // null object, and that throws.
-            GameObject bg = GameObject.FindGameObjectWithTag("BG" + count.ToString());
+            GameObject bg = GameObject.FindGameObjectWithTag("BG" + i.ToString());
             stagebg_list.Add(new StageBg(bg));
         }
 		
@@ -299,9 +297,7 @@ public class NGUI_Toolbar_B : MonoBehaviour
         //-----ステージ移動--------
         if (vectol.Length >= 5 && vectol.Substring(0, 5) == "GoBtn")
         {
-            int todoorstage_no_str = 0;
-            todoorstage_no_str = int.Parse(vectol.Substring(5));
-            afterstage = todoorstage_no_str;
+            afterstage = int.Parse(vectol.Substring(5));
 
             this.StageState = afterstage;
             StartCoroutine(this.CameraZoomIn());
@@ -459,8 +455,7 @@ public class NGUI_Toolbar_B : MonoBehaviour
                 this.Place[1].sprite2D = this.PlaceNoSprite[4];
                 // Stage R: letter index counts down, so view 4 gets letter 2, view 5 gets letter
                 // 1, view 6 gets letter 0.
-                int temp = 6 - this.StageState;
-                this.Place[2].sprite2D = this.PlaceAlpahbetSprite[temp];
+                this.Place[2].sprite2D = this.PlaceAlpahbetSprite[6 - this.StageState];
                 this.Place[2].enabled = true;
             }
 			

@@ -156,8 +156,7 @@ public class Title : MonoBehaviour
 
 	public void GoRPG(){
 
-		string url = string.Empty;
-		url = "http://bit.ly/1RAYmla";
+		string url = "http://bit.ly/1RAYmla";
 		AudioController.Play("ボタン");
 		Application.OpenURL (url);
 	}
